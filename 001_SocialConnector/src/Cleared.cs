@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Cleared : MonoBehaviour
+{
+
+    public static Cleared Instance;
+
+    [SerializeField] Image scShoImage;
+
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Time may still be stopped from the level, so it is restored on arrival.
+        Time.timeScale = 1.0f;
+        cutImage();
+    }
+
+    private void cutImage()
+    {
+        MainSoundScript.Instance.Play(3);
+    }
+
+    void recStop(){
+    }
+}
