@@ -330,6 +330,7 @@ public class AllAdManager : SingletonMonoBehaviourWithDestroy<AllAdManager>
     {
         print("RewardGive_Skip");
 
+        LevelLockChecker.PreSceneName = PlayerPrefs.GetString("preStageIndex");
         LevelLockChecker.UnlockNextStageStatus();
         SpriteSlicer2DDemoManager.Instance.NextScene_Direct();
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using SA.CrossPlatform.App;
-using SA.CrossPlatform.UI;
 using Assets.SimpleAndroidNotifications;
 using System;
 

@@ -26,6 +26,7 @@ public class CanvasScreenShot : MonoBehaviour
     {
         if (Instance)
         {
+            Instance.StartCoroutine(Instance.stopStartRecord());
             Destroy(gameObject);
             return;
         }
@@ -33,6 +34,7 @@ public class CanvasScreenShot : MonoBehaviour
         {
             DontDestroyOnLoad(gameObject);
             Instance = this;
+            StartCoroutine(stopStartRecord());
         }
     }
 

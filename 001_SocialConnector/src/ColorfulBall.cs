@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using System.Collections;
 using UnityEngine.SceneManagement;
-using GoogleMobileAds.Api;
 using MoreMountains.NiceVibrations;
 using UnityEngine.Analytics;
 using System.Collections.Generic;

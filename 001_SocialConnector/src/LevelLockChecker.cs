@@ -320,4 +320,32 @@ public static void UnlockNextStageStatus() {
     static public void SaveLastAdTime(){
         PlayerPrefs.SetFloat("lastAdTime", Time.time);
     }
+
+    // Stages of world `level` opened by time so far: the run of "timeUnlocked" + "level_stage" flags
+    // from stage 1 that TitleSetting.TimeUnlock wrote.
+    public static int PreTimeUnlockedStage(int level)
+    {
+        int count = 0;
+        while (PlayerPrefs.GetInt("timeUnlocked" + level + "_" + (count + 1), 0) == 1)
+        {
+            count++;
+        }
+
+        return count;
+    }
+
+    // True past a world's last stage: each world is three panels of six stages (StageSetRect locks
+    // stages 1, 7 and 13), so 18 stages.
+    public static bool DoesNotExitStage(int level, int stage)
+    {
+        return stage > 18;
+    }
+
+    // "2_5" gives (2, 5).
+    public static Vector2Int StageIndexVecFromStageName(string stageName)
+    {
+        string[] levelAndStage = stageName.Split('_');
+
+        return new Vector2Int(int.Parse(levelAndStage[0]), int.Parse(levelAndStage[1]));
+    }
 }

@@ -26,7 +26,7 @@ public class ScShoBack : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         if(CanvasScreenShot.Instance.IsClosing == false)
         {
             // Sharing is ignored while the panel slides closed.
-            SocialConnector.SocialC.Instance.ShareForCleared();
+            SocialConnector.SocialC.Instance._shareForCleared();
         }
     }
 

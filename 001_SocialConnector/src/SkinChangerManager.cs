@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.U2D;
 using DG.Tweening;
+using Message;
 
 public partial class SkinChangerManager : SingletonMonoBehaviourWithDestroy<SkinChangerManager>
 {

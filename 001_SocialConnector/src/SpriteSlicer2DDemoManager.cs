@@ -333,7 +333,8 @@ line.SetPosition(1, cutStartVec);
                 /// <para> when you don't want to create a line trail sprite mesh that you have to slice along </para>
                 /// <para> and are testing slicing across one mouse position.  </para>
                 /// </summary> 
-                SpriteSlicer2D.SliceAllSprites(cutStartVec, cutEndVec, true, ref m_SlicedSpriteInfo);
+                if (isCutEnable) SpriteSlicer2D.SliceAllSprites(cutStartVec, cutEndVec, true, ref m_SlicedSpriteInfo);
+                if (m_SlicedSpriteInfo.Count > 0) PlusCount();
                 SEManager.Instance.Cutter.Stop();
             }
 

@@ -33,6 +33,11 @@ public class StageDataSaveSystem : MonoBehaviour
 
     #endregion
     #region API
+    void Start()
+    {
+        SignUp();
+    }
+
     public static void SignUp()
     {
         string ID = PlayerPrefs.GetString("user_ID", string.Empty);

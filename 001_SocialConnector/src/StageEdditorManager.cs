@@ -386,6 +386,8 @@ public class StageEdditorManager : MonoBehaviour {
 	/// show its values.
 	/// </summary>
 	public void InstantiateObj(int index) {
+		if(!IsEnableAddObj()) return;
+		IsFirstTapByGene = true;
 
 		selectedObj = instantiateShapeOf(index);
 

@@ -26,6 +26,9 @@ public class StageRect : MonoBehaviour {
 
 	bool isUpsideDown;
 
+	// A world stage's number inside its world ("level_stage"); 0 for the numbered stages.
+	int stage;
+
 
 	/// <summary>
 	/// StatusFromLevel returns 0 for not yet open and 2 for cleared. isUnlockedData opens a 0 stage
@@ -77,11 +80,35 @@ public class StageRect : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Shows the world stage "level_stage" in its world colour. Status 0 is locked unless the stage
+	/// was opened by time ("timeUnlocked"); 2 is cleared. The rows of new stages (isNew) mix the
+	/// worlds, so their label carries the world too. The rows reuse their slots, so every part is set.
+	/// </summary>
+	public void SetStageInfo(int _level, int _stage, Color color, int status, bool isNew)
+	{
+		level = _level;
+		stage = _stage;
+		isUpsideDown = false;
+		levelText.text = isNew ? level + "-" + stage : "" + stage;
+		GetComponent<Image>().color = color;
+
+		if( status == 0 && PlayerPrefs.GetInt("timeUnlocked" + GetStageName(), 0) == 1 ){
+			status = 1;
+		}
+
+		isLooked = status == 0;
+		lockObj.SetActive(isLooked);
+		check.SetActive(status == 2);
+
+		name = GetStageName();
+	}
+
+	/// <summary>
 	/// Also used as the object name and the scene name, so level 12 loads scene "12".
 	/// </summary>
 	public string GetStageName()
 	{
-		return "" + level;
+		return stage == 0 ? "" + level : level + "_" + stage;
 	}
 
 	public void MoveScene()
@@ -99,7 +126,7 @@ public class StageRect : MonoBehaviour {
 			SEManager.Instance.Button.Play();
 
 			//普通にシーン遷移
-			string levelName = "" + level;
+			string levelName = GetStageName();
 			SingletonMonoBehaviour<TransitionerManager>.Instance.SceneLoad(levelName);
 
 		}else{

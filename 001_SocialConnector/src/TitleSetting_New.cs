@@ -25,6 +25,8 @@ public class TitleSetting_New : SingletonMonoBehaviour<TitleSetting_New>
         // A missing key defaults to now, so a first launch sees a zero-day gap and unlocks
         // nothing.
         var lastGamedate = ReadTimestamp("time_lastgame", UnbiasedTime.Instance.Now());
+        // The first launch stores its date, so the day count starts from it.
+        if (!PlayerPrefs.HasKey("time_lastgame")) WriteTimestamp("time_lastgame", lastGamedate);
         // TimeSpan.Days truncates, so 23 hours counts as 0 and 25 hours as 1; several missed days
         // still unlock only one level.
         if ((UnbiasedTime.Instance.Now() - lastGamedate).Days >= 1)

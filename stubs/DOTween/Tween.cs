@@ -1,0 +1,217 @@
+// Stand-in for DOTween (DG.Tweening): tweens, tweeners, sequences, eases and the fluent settings,
+// advanced by the engine stand-in's frame loop through the manager in DOTween.cs.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T value);
+
+    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    // Unset and Linear, then In/Out/InOut of each family (the order Easing relies on).
+    public enum Ease
+    {
+        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
+        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
+        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
+        InBounce, OutBounce, InOutBounce
+    }
+
+    public abstract class Tween
+    {
+        internal UnityEngine.Object target;   // null: no target to watch
+        internal float delay, duration;
+        internal int loops = 1;               // -1: forever
+        internal LoopType loopType;
+        internal Ease ease = Ease.OutQuad;
+        internal AnimationCurve curve;
+        internal bool unscaled, started, active = true, inSequence;
+        internal readonly int bornFrame = Time.frameCount;
+        internal double waited, elapsed;
+        internal TweenCallback onComplete;
+        int lastLoop;
+
+        protected Tween() { DOTween.Add(this); }
+
+        protected virtual void Startup() { }
+        /// <summary>Shows the tween at fraction t (0..1, before easing) of loop number loop.</summary>
+        protected abstract void Apply(int loop, float t);
+
+        /// <summary>Stops the tween; with complete, it first jumps to the end and runs OnComplete.</summary>
+        public void Kill(bool complete = false)
+        {
+            if (!active) return;
+            if (complete)
+            {
+                if (!started && !Start()) return;
+                Render(loops < 0 ? lastLoop : loops - 1, 1);
+                if (!active) return;
+                active = false;
+                Callback(onComplete);
+            }
+            active = false;
+        }
+
+        public bool IsActive() => active;
+
+        /// <summary>Moves the tween on by dt seconds; true once it is finished or killed.</summary>
+        internal bool Advance(double dt)
+        {
+            if (!active) return true;
+            if (!ReferenceEquals(target, null) && !target) { active = false; return true; }
+            if (waited < delay) { waited += dt; if (waited < delay) return false; dt = waited - delay; waited = delay; }
+            if (!started && !Start()) return true;
+            elapsed += dt;
+            bool done = loops >= 0 && elapsed >= duration * (double)loops - 1e-6;
+            int loop = done ? loops - 1 : duration <= 0 ? 0 : (int)(elapsed / duration);
+            float t = done || duration <= 0 ? 1 : (float)((elapsed - loop * (double)duration) / duration);
+            Render(loop, t);
+            if (!active) return true;
+            if (done) { active = false; Callback(onComplete); }
+            return done;
+        }
+
+        /// <summary>Back to the start of the first loop, keeping the start values (a looping sequence).</summary>
+        internal void Rewind() { waited = elapsed = 0; active = true; }
+
+        bool Start()
+        {
+            started = true;
+            try { Startup(); return true; }
+            catch (Exception ex) { Drop(ex); return false; }
+        }
+
+        void Render(int loop, float t)
+        {
+            lastLoop = loop;
+            if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1 - t;
+            try { Apply(loop, t); }
+            catch (Exception ex) { Drop(ex); }
+        }
+
+        // DOTween's safe mode: a target that breaks kills its tween with a warning.
+        void Drop(Exception ex) { active = false; Debug.LogWarning("DOTween: a tween was killed because its target threw " + ex.GetType().Name + ": " + ex.Message); }
+
+        internal static void Callback(TweenCallback cb)
+        {
+            if (cb == null) return;
+            try { cb(); }
+            catch (Exception ex) { Engine.Exceptions.Add(ex); Debug.LogException(ex); }
+        }
+    }
+
+    public abstract class Tweener : Tween { }
+
+    /// <summary>A tween of one value read by a getter and written by a setter.</summary>
+    sealed class Core<T> : Tweener
+    {
+        readonly DOGetter<T> get;
+        readonly DOSetter<T> set;
+        readonly Func<T, T, float, T> lerp;   // unclamped
+        internal Func<T, T, T> fixEnd;        // adjusts the end once the start is known
+        T start, end;
+
+        internal Core(UnityEngine.Object target, DOGetter<T> get, DOSetter<T> set, T end, float duration, Func<T, T, float, T> lerp)
+        {
+            this.target = target; this.get = get; this.set = set; this.end = end; this.duration = duration; this.lerp = lerp;
+        }
+
+        protected override void Startup() { start = get(); if (fixEnd != null) end = fixEnd(start, end); }
+
+        protected override void Apply(int loop, float t) =>
+            set(lerp(start, end, (loopType == LoopType.Incremental ? loop : 0) + Easing.Eval(ease, curve, t)));
+    }
+
+    /// <summary>A tween that only waits and calls back (sequence callbacks, DOVirtual.DelayedCall).</summary>
+    sealed class Interval : Tween
+    {
+        protected override void Apply(int loop, float t) { }
+    }
+
+    public sealed class Sequence : Tween
+    {
+        readonly List<(double at, Tween tween)> items = new List<(double, Tween)>();
+        double pos, lastAt;
+        int loop;
+
+        internal Sequence() { ease = Ease.Linear; }
+
+        public Sequence Append(Tween t) { Insert(duration, t); return this; }
+        public Sequence Join(Tween t) { Insert((float)lastAt, t); return this; }
+        public Sequence AppendInterval(float interval) { duration += interval; return this; }
+        public Sequence AppendCallback(TweenCallback callback) => Append(new Interval { onComplete = callback });
+
+        public Sequence Insert(float atPosition, Tween t)
+        {
+            t.inSequence = true;
+            items.Add((atPosition, t));
+            lastAt = atPosition;
+            duration = Math.Max(duration, atPosition + t.delay + t.duration * Math.Max(t.loops, 1));
+            return this;
+        }
+
+        protected override void Apply(int l, float t)
+        {
+            if (l != loop) { loop = l; pos = 0; foreach (var it in items) it.tween.Rewind(); }
+            double now = t >= 1 ? duration + 1e-3 : t * (double)duration;
+            if (now < pos) return;   // playing backwards (a Yoyo sequence) is not modelled
+            foreach (var (at, tw) in items)
+                if (tw.active && now >= at) tw.Advance(now - Math.Max(pos, at));
+            pos = now;
+        }
+    }
+
+    static class Easing
+    {
+        internal static float Eval(Ease e, AnimationCurve curve, float t)
+        {
+            if (curve != null) return curve.Evaluate(t);
+            if (e == Ease.Unset) e = Ease.OutQuad;
+            if (e == Ease.Linear) return t;
+            int family = ((int)e - 2) / 3, mode = ((int)e - 2) % 3;
+            if (mode == 0) return In(family, t);
+            if (mode == 1) return 1 - In(family, 1 - t);
+            return t < 0.5f ? In(family, 2 * t) / 2 : 1 - In(family, 2 - 2 * t) / 2;
+        }
+
+        static float In(int family, float t)
+        {
+            switch (family)
+            {
+                case 0: return 1 - Mathf.Cos(t * Mathf.PI / 2);                       // Sine
+                case 1: case 2: case 3: case 4: return Mathf.Pow(t, family + 1);       // Quad..Quint
+                case 5: return t <= 0 ? 0 : Mathf.Pow(2, 10 * (t - 1));               // Expo
+                case 6: return 1 - Mathf.Sqrt(Math.Max(0, 1 - t * t));                 // Circ
+                case 7: return t <= 0 || t >= 1 ? t : -Mathf.Pow(2, 10 * (t - 1)) * Mathf.Sin((t - 1.075f) * 2 * Mathf.PI / 0.3f); // Elastic
+                case 8: return t * t * (2.70158f * t - 1.70158f);                      // Back
+                default: return 1 - OutBounce(1 - t);                                  // Bounce
+            }
+        }
+
+        static float OutBounce(float t)
+        {
+            const float k = 7.5625f, d = 2.75f;
+            if (t < 1 / d) return k * t * t;
+            if (t < 2 / d) { t -= 1.5f / d; return k * t * t + 0.75f; }
+            if (t < 2.5f / d) { t -= 2.25f / d; return k * t * t + 0.9375f; }
+            t -= 2.625f / d; return k * t * t + 0.984375f;
+        }
+    }
+
+    /// <summary>The chained settings (SetEase, SetUpdate, SetLoops, SetDelay, OnComplete).</summary>
+    public static class TweenSettingsExtensions
+    {
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; t.curve = null; return t; }
+        public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween { t.curve = animCurve; return t; }
+        /// <summary>true: runs on unscaled time, ignoring Time.timeScale.</summary>
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
+        { t.loops = loops < 0 ? -1 : Math.Max(loops, 1); t.loopType = loopType; return t; }
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+    }
+}

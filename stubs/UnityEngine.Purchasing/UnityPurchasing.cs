@@ -1,0 +1,92 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): billing answers unpaid.
+// Initialize builds the product collection and answers OnInitialized at once (every product
+// available, one generic price text). Every purchase ends in OnPurchaseFailed(PaymentDeclined);
+// restore finds nothing. No setting, key or environment turns a purchase into a paid one.
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine.Purchasing
+{
+    public static class UnityPurchasing
+    {
+        /// <summary>The price text every product shows. It is not a real price.</summary>
+        public const string PriceText = "$0.99";
+
+        static readonly ConditionalWeakTable<IStoreListener, StandInStoreController> controllers =
+            new ConditionalWeakTable<IStoreListener, StandInStoreController>();
+
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            if (listener == null) throw new ArgumentNullException(nameof(listener));
+            if (builder == null) throw new ArgumentNullException(nameof(builder));
+            if (builder.Products.Count == 0)
+            {
+                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
+                return;
+            }
+            var products = new List<Product>();
+            foreach (var d in builder.Products)
+                products.Add(new Product(d, new ProductMetadata(PriceText), true));
+            var controller = new StandInStoreController(listener, new ProductCollection(products));
+            controllers.AddOrUpdate(listener, controller);
+            listener.OnInitialized(controller, new StandInExtensionProvider());
+        }
+
+        internal static StandInStoreController ControllerOf(IStoreListener listener)
+        {
+            return listener != null && controllers.TryGetValue(listener, out var c) ? c : null;
+        }
+    }
+
+    sealed class StandInStoreController : IStoreController
+    {
+        internal StandInStoreController(IStoreListener listener, ProductCollection products)
+        {
+            Listener = listener;
+            this.products = products;
+        }
+
+        internal IStoreListener Listener { get; }
+
+        public ProductCollection products { get; }
+
+        public void InitiatePurchase(Product product)
+        {
+            if (product == null) return; // nothing to buy, nothing to answer
+            InitiatePurchase(product.definition.id);
+        }
+
+        public void InitiatePurchase(string productId)
+        {
+            var product = products.WithID(productId);
+            if (product == null)
+            {
+                var unknown = new Product(new ProductDefinition(productId, ProductType.Consumable),
+                                          new ProductMetadata(""), false);
+                Listener.OnPurchaseFailed(unknown, PurchaseFailureReason.ProductUnavailable);
+                return;
+            }
+            // Billing answers unpaid: always declined.
+            Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+        }
+    }
+
+    sealed class StandInAppleExtensions : IAppleExtensions
+    {
+        public void RestoreTransactions(Action<bool> callback)
+        {
+            callback?.Invoke(false); // nothing restored
+        }
+    }
+
+    sealed class StandInExtensionProvider : IExtensionProvider
+    {
+        readonly StandInAppleExtensions apple = new StandInAppleExtensions();
+
+        public T GetExtension<T>() where T : IStoreExtension
+        {
+            return apple is T t ? t : default(T);
+        }
+    }
+}

@@ -1,0 +1,103 @@
+// Ads through AllAdManager and MoPubAdManager: banner, interstitial on the retry cadence, rewarded
+// hint, the AppLovin fallback, removed ads and the one-at-a-time gate (issue 8).
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class AdsTests
+{
+    static int Hints => PlayerPrefs.GetInt("remainHint", 1);
+    static int Logged(string s) => Host.Log.Count(l => l.Contains(s));
+
+    [Fact]
+    public void HomeLoadsAndShowsABanner()
+    {
+        HomeTests.Home();
+        Host.Seconds(1);
+        Assert.True(MoPub.IsBannerShowing("mopub_banner"));
+    }
+
+    [Fact]
+    public void RewardedHintMutesWhileShowingThenGivesOneHintAndAudioBack()
+    {
+        HintTests.Stage(1, "remainHint 0");
+        Host.Run("press Hint");
+        Host.Run("press HintMenu/Watch");
+        Assert.Equal(1, Logged("[device] MoPub rewarded video"));
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.True(Host.Find("LoadingPanel") != null);
+        Host.Seconds(1.5f);
+        Assert.Equal(1, Hints);
+        Assert.Equal(1f, AudioListener.volume);
+        Assert.Null(Host.Find("LoadingPanel"));
+        Assert.True(AllAdManager.Instance.IsAdShowing);
+        Host.Seconds(1);
+        Assert.False(AllAdManager.Instance.IsAdShowing);
+    }
+
+    [Fact]
+    public void RewardedSkipOpensAndLoadsTheNextStage()
+    {
+        HintTests.Stage(1);
+        for (int i = 1; i <= 4; i++) { Host.Run("press Retry"); Host.Seconds(3); }
+        Host.Run("press SkipTimer/Watch"); Host.Seconds(3);
+        Assert.Equal("2", Host.ActiveScene);
+        Assert.Equal(1, PlayerPrefs.GetInt("status2"));
+    }
+
+    [Fact]
+    public void WithNothingReadyAtMoPubAppLovinShowsTheRewardedHint()
+    {
+        HomeTests.Home();
+        MoPub.NothingReady = true;
+        Host.Run("press Stages/1"); Host.Seconds(2);
+        Host.Run("pref remainHint 0");
+        Host.Run("press Hint");
+        Host.Run("press HintMenu/Watch");
+        Assert.Equal(1, Logged("[device] AppLovin rewarded video shown"));
+        Host.Seconds(1.5f);
+        Assert.Equal(1, Hints);
+        Assert.Equal(1f, AudioListener.volume);
+    }
+
+    [Fact]
+    public void SeventhRetryShowsAnInterstitialAndRaisesTheRemoveAdsAlert()
+    {
+        HintTests.Stage(1);
+        for (int i = 1; i <= 6; i++) { Host.Run("press Retry"); Host.Seconds(3); }
+        Assert.Equal(0, Logged("interstitial mopub_interstitial shown"));
+        Assert.Null(Host.Find("AlertRemoveAds"));
+        Host.Run("press Retry"); Host.Seconds(1);
+        Assert.Equal(1, Logged("interstitial mopub_interstitial shown"));
+        Assert.True(Host.Find("AlertRemoveAds") != null);
+        Assert.Equal(0, PlayerPrefs.GetInt("flag_RemoveAds"));
+    }
+
+    [Fact]
+    public void NoAdsBlocksInterstitialAndBannerButNotRewarded()
+    {
+        HomeTests.Home("IsNotAdEnabled 1", "remainHint 0");
+        Host.Seconds(1);
+        Assert.Equal(0, Logged("MoPub banner"));
+        Host.Run("press Stages/1"); Host.Seconds(2);
+        AllAdManager.Instance.ShowInterstitial_Must(); Host.Seconds(2);
+        AllAdManager.Instance.ShowBanner(); Host.Seconds(1);
+        Assert.Equal(0, Logged("[device] MoPub interstitial") + Logged("[device] AppLovin interstitial") + Logged("MoPub banner"));
+        Host.Run("press Hint");
+        Host.Run("press HintMenu/Watch"); Host.Seconds(1.5f);
+        Assert.Equal(1, Hints);
+    }
+
+    [Fact]
+    public void ASecondRequestWhileOneShowsIsRefused()
+    {
+        HintTests.Stage(1, "remainHint 0");
+        Host.Run("press Hint");
+        Host.Run("press HintMenu/Watch");
+        Host.Run("press HintMenu/Watch");
+        AllAdManager.Instance.ShowInterstitial_Must(); Host.Seconds(7);
+        Assert.Equal(1, Logged("[device] MoPub rewarded video mopub_rewarded shown"));
+        Assert.Equal(0, Logged("interstitial mopub_interstitial shown"));
+        Assert.Equal(1, Hints);
+    }
+}

@@ -1,0 +1,16 @@
+// Starts the game through the host on a fresh save for each test.
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+    /// <summary>Sets the host up on a new empty save folder; started, it runs the first scene.</summary>
+    public static void New(bool start = true)
+    {
+        Host.Setup(Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N")));
+        if (start) Host.Start();
+    }
+}

@@ -1,0 +1,111 @@
+// Sharing through the device's share sheet, and the replay on the Cleared scene (issue 11).
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Shares = SocialConnector.SocialConnector;
+
+public class SharingTests
+{
+    static readonly string Links = "\n #SlashPong\n [Android] https://android.example/slashpong \n [iOS] https://ios.example/slashpong ";
+
+    static void Home(string lang = "English")
+    {
+        Game.New(false);
+        Host.Run("lang " + lang);
+        Host.Start();
+        foreach (var c in new[] { "wait 5", "swipe -20 0 20 0", "wait 5s" }) Host.Run(c);
+        Assert.Equal("Home", Host.ActiveScene);
+    }
+
+    static string Image => Application.persistentDataPath + "/image.png";
+
+    static int Line(string part) => Host.Log.FindLastIndex(l => l.Contains(part));
+
+    [Fact]
+    public void ShareOnHomeTakesTheScreenshotWithoutTheBannerAndSharesTheMessage()
+    {
+        Home();
+        Host.Run("press ShareButton");
+        Assert.True(Line("banner mopub_banner hidden") < Line("[device] screenshot"));
+        Assert.True(Line("[device] screenshot") < Line("banner mopub_banner shown"));
+        Assert.True(File.Exists(Image));
+        Assert.Empty(Shares.Shares);
+        Host.Run("wait 2s");
+        Assert.Equal(("I love Slash Pong!" + Links, (string)null, Image), Shares.Shares.Single());
+    }
+
+    [Fact]
+    public void ShareInJapaneseSharesTheJapaneseMessage()
+    {
+        Home("Japanese");
+        Host.Run("press ShareButton");
+        Host.Run("wait 2s");
+        Assert.Equal("すらぽん！をプレイしてるよ " + Links, Shares.Shares.Single().text);
+    }
+
+    [Fact]
+    public void SharingTheTitlePictureFromTheLockedSkinUnlocksSkinOneTwoSecondsLater()
+    {
+        Home();
+        foreach (var c in new[] { "press Stages/1", "wait 3s", "press Skin", "press Content/Ball(Clone)", "wait 1s" }) Host.Run(c);
+        Host.Run("press ShareIcon");
+        Host.Run("wait 1");
+        Assert.Equal("I love Slash Pong!" + Links, Shares.Shares.Single().text);
+        Assert.True(File.Exists(Image));
+        Host.Run("wait 1s");
+        Assert.Equal(0, PlayerPrefs.GetInt("shared"));
+        Host.Run("wait 1s");
+        Host.Run("wait 2");
+        Assert.Equal(1, PlayerPrefs.GetInt("shared"));
+        Assert.Equal(1, PlayerPrefs.GetInt("status_ball1"));
+        Assert.True(Host.Find("SkinAlert").activeSelf);
+    }
+
+    /// <summary>Stage 1 cleared (recorded from its arrival), then the Cleared scene.</summary>
+    static void Cleared()
+    {
+        Home();
+        Host.Run("press Stages/1"); Host.Run("wait 3s");
+        Assert.True(Everyplay.IsRecording());
+        Host.Run("contact Ball_A Goal"); Host.Run("wait 4s");
+        SceneManager.LoadScene("Cleared"); Host.Frames(2);
+    }
+
+    [Fact]
+    public void ClearedScreenshotSharesTheStageNameButNotWhileThePanelCloses()
+    {
+        Cleared();
+        CanvasScreenShot.Instance.Close();
+        Host.Run("press ScShoBack");
+        Assert.Empty(Shares.Shares);
+        Host.Run("wait 1s");
+        Host.Run("press ScShoBack");
+        Assert.StartsWith("Stage1 #SlashPong", Shares.Shares.Single().text);
+    }
+
+    [Fact]
+    public void ReplayOnClearedPlaysTheLastRecordingWithTheStageName()
+    {
+        Cleared();
+        Host.Run("press ReplayButton");
+        Assert.Equal("stagename=1", Everyplay.Played.Single());
+    }
+
+    [Fact]
+    public void EditedStageShareNamesTheStageIdOnlyWhenReleased()
+    {
+        NCMB.NCMBStore.Clear();
+        Game.New();
+        SceneManager.LoadScene("UserStage"); Host.Frames(5);
+        var usm = SingletonMonoBehaviourWithDestroy<UserStageManager>.Instance;
+        usm.CurrentStageID = "abc123";
+        SceneManager.LoadScene("Cleared_Editor"); Host.Frames(2);
+        Host.Run("press Share"); Host.Run("wait 1");
+        Assert.Equal(Links.Substring(2), Shares.Shares.Last().text);
+        usm.CurrentIsReleased = true;
+        Host.Run("press Share"); Host.Run("wait 1");
+        Assert.Equal("STAGE ID : abc123" + Links, Shares.Shares.Last().text);
+    }
+}
