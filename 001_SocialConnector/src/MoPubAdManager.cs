@@ -71,7 +71,6 @@ public class MoPubAdManager : SingletonMonoBehaviourWithDestroy<MoPubAdManager>
     public void ConsentStatusChanged(MoPubBase.Consent.Status status, bool canCollectPersonalInfo)
     {
         print("mopub 同意状態 : " + status + "  personalInfo : " + canCollectPersonalInfo);
-        UnityAnalyticsSender.SendAnalytics("consent", status.ToString());
     }
 
     #endregion
