@@ -4,23 +4,9 @@ using UnityEngine;
 /// Singleton kept across scene loads: the first instance survives, and later copies destroy their
 /// own game object.
 /// </summary>
-public class SingletonMonoBehaviourWithDestroy<T> : MonoBehaviour where T : MonoBehaviour
+public class SingletonMonoBehaviourWithDestroy<T> : SingletonMonoBehaviour<T> where T : MonoBehaviour
 {
-    private static T instance;
-
-    public static T Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = FindObjectOfType<T>();
-            }
-            return instance;
-        }
-    }
-
-    protected virtual void Awake()
+    protected override void Awake()
     {
         if (Instance != this)
         {
@@ -29,9 +15,5 @@ public class SingletonMonoBehaviourWithDestroy<T> : MonoBehaviour where T : Mono
         }
         DontDestroyOnLoad(gameObject);
         Init();
-    }
-
-    protected virtual void Init()
-    {
     }
 }

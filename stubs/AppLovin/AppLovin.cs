@@ -18,34 +18,17 @@ public static class AppLovin
     public static bool IsInitialized { get; private set; }
     public static string ListenerName { get; private set; }
 
-    static readonly List<(float at, Action act)> pending = new List<(float, Action)>();
     static bool interLoaded, interLoading, rewardLoaded, rewardLoading;
-    static float clock;
 
     static AppLovin()
     {
-        Engine.FrameTick += (scaled, unscaled) => Tick(unscaled);
         Engine.Resetting += Clear;
     }
 
     static void Clear()
     {
-        pending.Clear();
         interLoaded = interLoading = rewardLoaded = rewardLoading = false;
         NothingReady = false; IsInitialized = false; ListenerName = null;
-    }
-
-    static void After(float delay, Action act) => pending.Add((clock + delay, act));
-
-    static void Tick(float unscaledDt)
-    {
-        clock += unscaledDt;
-        foreach (var p in pending.Where(p => p.at <= clock).ToList())
-        {
-            pending.Remove(p);
-            try { p.act(); }
-            catch (Exception ex) { Engine.Exceptions.Add(ex); Debug.LogException(ex); }
-        }
     }
 
     static void Say(string s) => Engine.Output("[device] AppLovin " + s);
@@ -67,7 +50,7 @@ public static class AppLovin
     {
         if (interLoading) return;
         interLoading = true;
-        After(LoadDelay, () =>
+        Engine.After(LoadDelay, () =>
         {
             interLoading = false;
             if (NothingReady) { Send("LOADINTERFAILED"); return; }
@@ -83,8 +66,8 @@ public static class AppLovin
         if (!IsPreloadedInterstitialVideo()) { Say("interstitial not ready"); return; }
         interLoaded = false;
         Say("interstitial shown");
-        After(0, () => Send("DISPLAYEDINTER"));
-        After(ShowDelay, () => { Say("interstitial closed"); Send("HIDDENINTER"); });
+        Engine.After(0, () => Send("DISPLAYEDINTER"));
+        Engine.After(ShowDelay, () => { Say("interstitial closed"); Send("HIDDENINTER"); });
     }
 
     // ---- rewarded ----
@@ -92,7 +75,7 @@ public static class AppLovin
     {
         if (rewardLoading) return;
         rewardLoading = true;
-        After(LoadDelay, () =>
+        Engine.After(LoadDelay, () =>
         {
             rewardLoading = false;
             if (NothingReady) { Send("LOADREWARDEDFAILED"); return; }
@@ -108,7 +91,7 @@ public static class AppLovin
         if (!IsIncentInterstitialReady()) { Say("rewarded video not ready"); return; }
         rewardLoaded = false;
         Say("rewarded video shown");
-        After(ShowDelay, () => { Say("rewarded video watched and closed"); Send("REWARDAPPROVEDINFO"); });
-        After(ShowDelay, () => Send("HIDDENREWARDED"));
+        Engine.After(ShowDelay, () => { Say("rewarded video watched and closed"); Send("REWARDAPPROVEDINFO"); });
+        Engine.After(ShowDelay, () => Send("HIDDENREWARDED"));
     }
 }

@@ -25,38 +25,22 @@ public class MoPub : MoPubBase
         CurrentConsentStatus == Consent.Status.Consented || (!ShouldShowConsentDialog && CurrentConsentStatus != Consent.Status.Denied);
     public static bool IsConsentDialogReady { get; private set; }
 
-    static readonly List<(float at, Action act)> pending = new List<(float, Action)>();
     static readonly HashSet<string> loading = new HashSet<string>();
     static readonly HashSet<string> readyInterstitials = new HashSet<string>();
     static readonly HashSet<string> readyRewarded = new HashSet<string>();
     // banner ad unit -> (loaded, wanted visible)
     static readonly Dictionary<string, (bool loaded, bool wanted)> banners = new Dictionary<string, (bool, bool)>();
-    static float clock;
 
     static MoPub()
     {
-        Engine.FrameTick += (scaled, unscaled) => Tick(unscaled);
         Engine.Resetting += Clear;
     }
 
     static void Clear()
     {
-        pending.Clear(); loading.Clear(); readyInterstitials.Clear(); readyRewarded.Clear(); banners.Clear();
+        loading.Clear(); readyInterstitials.Clear(); readyRewarded.Clear(); banners.Clear();
         NothingReady = false; ShouldShowConsentDialog = false; ConsentAnswer = Consent.Status.Consented;
         IsSdkInitialized = false; CurrentConsentStatus = Consent.Status.Unknown; IsConsentDialogReady = false;
-    }
-
-    static void After(float delay, Action act) => pending.Add((clock + delay, act));
-
-    static void Tick(float unscaledDt)
-    {
-        clock += unscaledDt;
-        foreach (var p in pending.Where(p => p.at <= clock).ToList())
-        {
-            pending.Remove(p);
-            try { p.act(); }
-            catch (Exception ex) { Engine.Exceptions.Add(ex); Debug.LogException(ex); }
-        }
     }
 
     static void Say(string s) => Engine.Output("[device] MoPub " + s);
@@ -64,13 +48,13 @@ public class MoPub : MoPubBase
     // ---- initialization ----
     public static void InitializeSdk(string anyAdUnitId)
     {
-        After(LoadDelay, () => { IsSdkInitialized = true; MoPubManager.SdkInitialized(anyAdUnitId); });
+        Engine.After(LoadDelay, () => { IsSdkInitialized = true; MoPubManager.SdkInitialized(anyAdUnitId); });
     }
 
     // ---- consent ----
     public static void LoadConsentDialog()
     {
-        After(LoadDelay, () =>
+        Engine.After(LoadDelay, () =>
         {
             if (NothingReady) { MoPubManager.ConsentDialogFailed("NO_FILL"); return; }
             IsConsentDialogReady = true;
@@ -83,8 +67,8 @@ public class MoPub : MoPubBase
         if (!IsConsentDialogReady) { Say("consent dialog not loaded"); return; }
         IsConsentDialogReady = false;
         Say("consent dialog shown");
-        After(0, MoPubManager.ConsentDialogShown);
-        After(ShowDelay, () =>
+        Engine.After(0, MoPubManager.ConsentDialogShown);
+        Engine.After(ShowDelay, () =>
         {
             var old = CurrentConsentStatus;
             CurrentConsentStatus = ConsentAnswer;
@@ -101,7 +85,7 @@ public class MoPub : MoPubBase
     public static void RequestBanner(string adUnitId, AdPosition position)
     {
         banners[adUnitId] = (false, true);
-        After(LoadDelay, () =>
+        Engine.After(LoadDelay, () =>
         {
             if (!banners.TryGetValue(adUnitId, out var b)) return;   // destroyed meanwhile
             if (NothingReady) { MoPubManager.AdFailed(adUnitId, "NO_FILL"); return; }
@@ -133,7 +117,7 @@ public class MoPub : MoPubBase
     public static void RequestInterstitialAd(string adUnitId)
     {
         if (!loading.Add("inter:" + adUnitId)) return;   // already loading
-        After(LoadDelay, () =>
+        Engine.After(LoadDelay, () =>
         {
             loading.Remove("inter:" + adUnitId);
             if (NothingReady) { MoPubManager.InterstitialFailed(adUnitId, "NO_FILL"); return; }
@@ -150,8 +134,8 @@ public class MoPub : MoPubBase
         if (!IsInterstitialReady(adUnitId)) { Say("interstitial " + adUnitId + " not ready"); return; }
         readyInterstitials.Remove(adUnitId);
         Say("interstitial " + adUnitId + " shown");
-        After(0, () => MoPubManager.InterstitialShown(adUnitId));
-        After(ShowDelay, () => { Say("interstitial " + adUnitId + " dismissed"); MoPubManager.InterstitialDismissed(adUnitId); });
+        Engine.After(0, () => MoPubManager.InterstitialShown(adUnitId));
+        Engine.After(ShowDelay, () => { Say("interstitial " + adUnitId + " dismissed"); MoPubManager.InterstitialDismissed(adUnitId); });
     }
 
     // ---- rewarded video ----
@@ -160,7 +144,7 @@ public class MoPub : MoPubBase
     public static void RequestRewardedVideo(string adUnitId)
     {
         if (!loading.Add("reward:" + adUnitId)) return;   // already loading
-        After(LoadDelay, () =>
+        Engine.After(LoadDelay, () =>
         {
             loading.Remove("reward:" + adUnitId);
             if (NothingReady) { MoPubManager.RewardedVideoFailed(adUnitId, "NO_FILL"); return; }
@@ -178,17 +162,17 @@ public class MoPub : MoPubBase
         if (!HasRewardedVideo(adUnitId))
         {
             Say("rewarded video " + adUnitId + " not ready");
-            After(0, () => MoPubManager.RewardedVideoFailedToPlay(adUnitId, "NO_AD_READY"));
+            Engine.After(0, () => MoPubManager.RewardedVideoFailedToPlay(adUnitId, "NO_AD_READY"));
             return;
         }
         readyRewarded.Remove(adUnitId);
         Say("rewarded video " + adUnitId + " shown");
-        After(0, () => MoPubManager.RewardedVideoShown(adUnitId));
-        After(ShowDelay, () =>
+        Engine.After(0, () => MoPubManager.RewardedVideoShown(adUnitId));
+        Engine.After(ShowDelay, () =>
         {
             Say("rewarded video " + adUnitId + " watched and closed");
             MoPubManager.RewardedVideoReceivedReward(adUnitId, "Reward", 1f);
         });
-        After(ShowDelay, () => MoPubManager.RewardedVideoClosed(adUnitId));
+        Engine.After(ShowDelay, () => MoPubManager.RewardedVideoClosed(adUnitId));
     }
 }

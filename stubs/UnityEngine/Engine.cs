@@ -15,6 +15,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
         static readonly List<(MonoBehaviour mb, string method, double at, float rate)> invokes = new List<(MonoBehaviour, string, double, float)>();
+        static readonly List<(double at, Action act)> delayed = new List<(double, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static readonly Dictionary<string, Func<Object>> assetBuilders = new Dictionary<string, Func<Object>>();
@@ -66,7 +67,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in objects.ToList()) if (!g.isAsset) DestroyNow(g);
-            objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear();
+            objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear(); delayed.Clear();
             scenes.Clear(); assetBuilders.Clear(); assets.Clear(); asyncLoads.Clear();
             pendingLoad = null; activeScene = new Scene(-1, "", -1); Exceptions.Clear();
             Resetting?.Invoke();
@@ -87,6 +88,11 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             foreach (var mb in LiveBehaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null);
+            foreach (var d in delayed.Where(d => d.at <= Time.realtimeSinceStartup).ToList())
+            {
+                delayed.Remove(d);
+                try { d.act(); } catch (Exception ex) { LogException(ex); }
+            }
             FrameTick?.Invoke(Time.deltaTime, Time.unscaledDeltaTime);
             foreach (var mb in LiveBehaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "OnGUI", null);
             RunCoroutines(true);
@@ -95,6 +101,9 @@ namespace UnityEngine
             if (pendingLoad is var (idx, op2)) { pendingLoad = null; LoadSceneNow(idx); if (op2 != null) op2.Complete(); FlushDestroy(); }
             Input.EndFrame();
         }
+
+        /// <summary>Runs act once that many real seconds have passed, as a device service answers later.</summary>
+        internal static void After(float seconds, Action act) => delayed.Add((Time.realtimeSinceStartup + seconds, act));
 
         /// <summary>Sends a message to every active script, as the engine does for application events.</summary>
         public static void Broadcast(string method, params object[] args)
