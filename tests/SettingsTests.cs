@@ -113,6 +113,6 @@ public class SettingsTests
         Assert.Equal("a\n<color=red>e</color>\n", log.text.Replace("\r", ""));
         Host.Run("press Stages/1"); Host.Seconds(3);
         ReviewManager.Instance.RequestReview();
-        Assert.Contains("market://details?id=com.slashpong", Application.OpenedUrls);
+        Assert.Contains("market://details?id=com.example.game", Application.OpenedUrls);
     }
 }

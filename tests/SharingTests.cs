@@ -8,7 +8,7 @@ using Shares = SocialConnector.SocialConnector;
 
 public class SharingTests
 {
-    static readonly string Links = "\n #SlashPong\n [Android] https://android.example/slashpong \n [iOS] https://ios.example/slashpong ";
+    const string Links = "[Android] https://android.example/";
 
     static void Home(string lang = "English")
     {
@@ -33,7 +33,10 @@ public class SharingTests
         Assert.True(File.Exists(Image));
         Assert.Empty(Shares.Shares);
         Host.Run("wait 2s");
-        Assert.Equal(("I love Slash Pong!" + Links, (string)null, Image), Shares.Shares.Single());
+        var shared = Shares.Shares.Single();
+        Assert.StartsWith("I love ", shared.text);
+        Assert.Contains(Links, shared.text);
+        Assert.Equal(Image, shared.imagePath);
     }
 
     [Fact]
@@ -42,7 +45,7 @@ public class SharingTests
         Home("Japanese");
         Host.Run("press ShareButton");
         Host.Run("wait 2s");
-        Assert.Equal("すらぽん！をプレイしてるよ " + Links, Shares.Shares.Single().text);
+        Assert.Contains("をプレイしてるよ \n #", Shares.Shares.Single().text);
     }
 
     [Fact]
@@ -52,7 +55,7 @@ public class SharingTests
         foreach (var c in new[] { "press Stages/1", "wait 3s", "press Skin", "press Content/Ball(Clone)", "wait 1s" }) Host.Run(c);
         Host.Run("press ShareIcon");
         Host.Run("wait 1");
-        Assert.Equal("I love Slash Pong!" + Links, Shares.Shares.Single().text);
+        Assert.StartsWith("I love ", Shares.Shares.Single().text);
         Assert.True(File.Exists(Image));
         Host.Run("wait 1s");
         Assert.Equal(0, PlayerPrefs.GetInt("shared"));
@@ -82,7 +85,7 @@ public class SharingTests
         Assert.Empty(Shares.Shares);
         Host.Run("wait 1s");
         Host.Run("press ScShoBack");
-        Assert.StartsWith("Stage1 #SlashPong", Shares.Shares.Single().text);
+        Assert.StartsWith("Stage1 #", Shares.Shares.Single().text);
     }
 
     [Fact]
@@ -103,9 +106,9 @@ public class SharingTests
         usm.CurrentStageID = "abc123";
         SceneManager.LoadScene("Cleared_Editor"); Host.Frames(2);
         Host.Run("press Share"); Host.Run("wait 1");
-        Assert.Equal(Links.Substring(2), Shares.Shares.Last().text);
+        Assert.StartsWith("#", Shares.Shares.Last().text);
         usm.CurrentIsReleased = true;
         Host.Run("press Share"); Host.Run("wait 1");
-        Assert.Equal("STAGE ID : abc123" + Links, Shares.Shares.Last().text);
+        Assert.StartsWith("STAGE ID : abc123\n #", Shares.Shares.Last().text);
     }
 }

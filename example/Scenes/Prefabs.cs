@@ -107,7 +107,7 @@ public static class Prefabs
         var g = B.UI("Buttons", null);
         var t = g.transform;
         var bs = B.Add<ButtonScript>(g);
-        B.Add<ReviewManager>(g, new { _androidID = "com.slashpong" });
+        B.Add<ReviewManager>(g, new { _androidID = "com.example.game" });
         var keeper = B.Add<TimeKeeper_Skin>(g, new { timeLeft_Main = B.Text("PlayTime", t) });
         var unlocker = B.Add<SkinUnlocker>(g, new { timeKeeper_Skin = keeper });
 
