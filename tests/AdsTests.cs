@@ -2,6 +2,7 @@
 // hint, the AppLovin fallback, removed ads and the one-at-a-time gate (issue 8).
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Analytics;
 using Xunit;
 
 public class AdsTests
@@ -15,6 +16,7 @@ public class AdsTests
         HomeTests.Home();
         Host.Seconds(1);
         Assert.True(MoPub.IsBannerShowing("mopub_banner"));
+        Assert.Equal(1, Facebook.Unity.FB.ActivateAppCount);
     }
 
     [Fact]
@@ -46,7 +48,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void WithNothingReadyAtMoPubAppLovinShowsTheRewardedHint()
+    public void WithNothingReadyAtMoPubAppLovinShowsTheRewardedHintAndTheInterstitial()
     {
         HomeTests.Home();
         MoPub.NothingReady = true;
@@ -55,9 +57,13 @@ public class AdsTests
         Host.Run("press Hint");
         Host.Run("press HintMenu/Watch");
         Assert.Equal(1, Logged("[device] AppLovin rewarded video shown"));
+        Assert.Contains(Analytics.Events, e => e.name == "reward" && (string)e.data["value"] == "noAd");
         Host.Seconds(1.5f);
         Assert.Equal(1, Hints);
         Assert.Equal(1f, AudioListener.volume);
+        Host.Seconds(1);
+        AllAdManager.Instance.ShowInterstitial_Must(); Host.Seconds(1);
+        Assert.Equal(1, Logged("[device] AppLovin interstitial shown"));
     }
 
     [Fact]

@@ -93,11 +93,13 @@ public class ClearTests
     }
 
     [Fact]
-    public void ClearedSceneShowsTheStageAndTheClearCount()
+    public void ClearedSceneShowsTheStageAndTheClearCountAndClosesTheARManager()
     {
         Game.New(false);
         foreach (var p in new[] { "preStageIndex 1_3", "status1 2", "status2_UpsideDown 2" }) Host.Run("pref " + p);
+        B.Add<ARManager>(B.Go("ARManager")); // kept across loads until a cleared scene closes it
         SceneManager.LoadScene("Cleared"); Host.Frames(2);
+        Assert.Null(Host.Find("ARManager", true));
         Assert.Equal("1-3", Host.Find("StageIndex").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("2/240", Host.Find("ClearedCount").GetComponent<UnityEngine.UI.Text>().text);
     }

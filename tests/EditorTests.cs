@@ -62,6 +62,7 @@ public class EditorTests
         Assert.NotNull(rod.GetComponent<RodScript>());
         Assert.True(Host.Find("DemoManager").activeSelf);
         Assert.False(Host.Find("InEditUI", true).activeSelf);
+        Assert.False(Host.Find("Hint", true).activeSelf);
 
         rod.transform.position = new Vector3(0, -20, 0);
         Run("press Stop", "wait 2");

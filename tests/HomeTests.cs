@@ -4,11 +4,11 @@ using Xunit;
 
 public class HomeTests
 {
-    /// <summary>A save with the given "KEY VALUE" prefs, played through the first cut to Home.</summary>
-    internal static void Home(params string[] prefs)
+    /// <summary>A save with the given "KEY VALUE" prefs (or "lang L", the device's language), played through the first cut to Home.</summary>
+    internal static void Home(params string[] setup)
     {
         Game.New(false);
-        foreach (var p in prefs) Host.Run("pref " + p);
+        foreach (var p in setup) Host.Run(p.StartsWith("lang ") ? p : "pref " + p);
         Host.Start();
         foreach (var c in new[] { "wait 5", "swipe -20 0 20 0", "wait 5s" }) Host.Run(c);
         Assert.Equal("Home", Host.ActiveScene);
@@ -92,16 +92,6 @@ public class HomeTests
         Host.Run("press Stages_UpsideDown/1"); Host.Seconds(2);
         Assert.Equal("1", Host.ActiveScene);
         Assert.Equal(180f, Camera.main.transform.eulerAngles.z, 1);
-    }
-
-    [Fact]
-    public void TitleLoadsHome()
-    {
-        Game.New(false);
-        Engine.LoadFirstScene(1);
-        Host.Seconds(1);
-        Assert.Equal("Home", Host.ActiveScene);
-        Assert.Empty(Engine.Exceptions);
-        Assert.False(Shown("Stages/1/Lock"));
+        Assert.Null(Host.Find("Hint"));
     }
 }

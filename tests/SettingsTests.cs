@@ -3,19 +3,10 @@ using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using Xunit;
+using static HomeTests;
 
 public class SettingsTests
 {
-    /// <summary>A fresh save played through the first cut to Home.</summary>
-    static void Home(string lang = null)
-    {
-        Game.New(false);
-        if (lang != null) Host.Run("lang " + lang);
-        Host.Start();
-        foreach (var c in new[] { "wait 5", "swipe -20 0 20 0", "wait 5s" }) Host.Run(c);
-        Assert.Equal("Home", Host.ActiveScene);
-    }
-
     [Fact]
     public void MuteAndVibeButtonsSwitchAndSave()
     {
@@ -63,7 +54,7 @@ public class SettingsTests
     [Fact]
     public void KoreanDeviceGetsKoreanTextsAndLogo()
     {
-        Home("Korean");
+        Home("lang Korean");
         Assert.Equal("막대를 자르세요!", Host.Find("HowToPlay").GetComponent<UnityEngine.UI.Text>().text);
         Assert.NotNull(Host.Find("Logo_kor")); Assert.Null(Host.Find("Logo_eng"));
         var title = B.Go("Title"); title.SetActive(false);

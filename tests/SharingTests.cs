@@ -4,20 +4,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static HomeTests;
 using Shares = SocialConnector.SocialConnector;
 
 public class SharingTests
 {
     const string Links = "[Android] https://android.example/";
-
-    static void Home(string lang = "English")
-    {
-        Game.New(false);
-        Host.Run("lang " + lang);
-        Host.Start();
-        foreach (var c in new[] { "wait 5", "swipe -20 0 20 0", "wait 5s" }) Host.Run(c);
-        Assert.Equal("Home", Host.ActiveScene);
-    }
 
     static string Image => Application.persistentDataPath + "/image.png";
 
@@ -37,12 +29,14 @@ public class SharingTests
         Assert.StartsWith("I love ", shared.text);
         Assert.Contains(Links, shared.text);
         Assert.Equal(Image, shared.imagePath);
+        new GameObject("ShareImage").AddComponent<SocialConnector.ShareImage>().share();
+        Assert.Equal(Image, Shares.Shares.Last().imagePath);
     }
 
     [Fact]
     public void ShareInJapaneseSharesTheJapaneseMessage()
     {
-        Home("Japanese");
+        Home("lang Japanese");
         Host.Run("press ShareButton");
         Host.Run("wait 2s");
         Assert.Contains("をプレイしてるよ \n #", Shares.Shares.Single().text);
@@ -86,6 +80,20 @@ public class SharingTests
         Host.Run("wait 1s");
         Host.Run("press ScShoBack");
         Assert.StartsWith("Stage1 #", Shares.Shares.Single().text);
+    }
+
+    [Fact]
+    public void ScreenCaptureBecomesACuttableSpriteAndOpensCleared()
+    {
+        HintTests.Stage(1);
+        // goScreenCapture is internal to the game and no game code calls it yet: reached by name.
+        var capture = typeof(RodScript).Assembly.GetType("goScreenCapture").GetMethod("LoadScreenshot");
+        SpriteSlicer2DDemoManager.Instance.StartCoroutine((System.Collections.IEnumerator)capture.Invoke(null, null)); Host.Frames(2);
+        Assert.Equal("Cleared", Host.ActiveScene);
+        Assert.True(File.Exists(Image));
+        var shot = Host.Find("ScreenImage");
+        Assert.NotNull(shot.GetComponent<SpriteRenderer>().sprite);
+        Assert.NotNull(shot.GetComponent<BoxCollider2D>()); Assert.NotNull(shot.GetComponent<RodScript>());
     }
 
     [Fact]

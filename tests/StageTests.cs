@@ -14,6 +14,9 @@ public class StageTests
     {
         HintTests.Stage(1);
         Assert.Equal("1", Counter);
+        Input.SetMouseButton(0, true); Host.Frames(2); // a finger held: time at half speed
+        Assert.Equal(0.5f, Time.timeScale);
+        Input.SetMouseButton(0, false); Host.Frames(2);
         Host.Run("swipe -10 14 10 14");
         Assert.Equal("0", Counter);
         Assert.False(Shown("Rod"));

@@ -22,15 +22,6 @@ public class TimeLockTests
     }
 
     [Fact]
-    public void UnlockButtonsShowOnceTheWaitIsOver()
-    {
-        HomeTests.Home();
-        Host.Run("clock 6.01"); Host.Seconds(1.5f);
-        Assert.Equal("NEW!", Text("TimeLeft"));
-        Assert.True(Shown("UnlockButton_Top"));
-    }
-
-    [Fact]
     public void TimeUnlockVideoEndsTheWait()
     {
         HomeTests.Home();
@@ -40,10 +31,12 @@ public class TimeLockTests
     }
 
     [Fact]
-    public void UnlockOpensTheNextThreeStagesAndRestartsTheWait()
+    public void OnceTheWaitIsOverUnlockOpensTheNextThreeStagesAndRestartsTheWait()
     {
         HomeTests.Home();
-        Host.Run("clock 7"); Host.Seconds(1.5f);
+        Host.Run("clock 6.01"); Host.Seconds(1.5f);
+        Assert.Equal("NEW!", Text("TimeLeft"));
+        Assert.True(Shown("UnlockButton_Top"));
         Host.Run("press UnlockButton_Top"); Host.Seconds(1.5f);
         foreach (var s in new[] { "1_1", "2_1", "3_1" })
         {
@@ -89,5 +82,8 @@ public class TimeLockTests
         Assert.False(Host.Find("WorldContent").transform.GetChild(0).Find("LockedPanel").gameObject.activeSelf);
         Assert.Equal("0/10", Text("Required"));
         Assert.True(Shown("EditorLocker"));
+        // The tab bar holds the current (first) world: its under bar and its colour.
+        Assert.Equal(-300f, Host.Find("UnderBar").transform.localPosition.x);
+        Assert.Equal(Color.red, ((Material)B.Get(StageTab.Instance, "bgShader")).color);
     }
 }

@@ -90,8 +90,5 @@ namespace DG.Tweening
                 fixEnd = (s, e) => mode == RotateMode.FastBeyond360 ? e : mode != RotateMode.Fast ? s + e
                     : new Vector3(s.x + Lerp.DeltaAngle(s.x, e.x), s.y + Lerp.DeltaAngle(s.y, e.y), s.z + Lerp.DeltaAngle(s.z, e.z))
             };
-
-        public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration) =>
-            new Core<Vector2>(t, () => t.anchoredPosition, v => t.anchoredPosition = v, endValue, duration, Lerp.V2);
     }
 }

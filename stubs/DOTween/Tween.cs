@@ -56,8 +56,6 @@ namespace DG.Tweening
             active = false;
         }
 
-        public bool IsActive() => active;
-
         /// <summary>Moves the tween on by dt seconds; true once it is finished or killed.</summary>
         internal bool Advance(double dt)
         {
@@ -126,7 +124,7 @@ namespace DG.Tweening
             set(lerp(start, end, (loopType == LoopType.Incremental ? loop : 0) + Easing.Eval(ease, curve, t)));
     }
 
-    /// <summary>A tween that only waits and calls back (sequence callbacks, DOVirtual.DelayedCall).</summary>
+    /// <summary>A tween that only waits and calls back (DOVirtual.DelayedCall).</summary>
     sealed class Interval : Tween
     {
         protected override void Apply(int loop, float t) { }
@@ -135,21 +133,17 @@ namespace DG.Tweening
     public sealed class Sequence : Tween
     {
         readonly List<(double at, Tween tween)> items = new List<(double, Tween)>();
-        double pos, lastAt;
+        double pos;
         int loop;
 
         internal Sequence() { ease = Ease.Linear; }
 
         public Sequence Append(Tween t) { Insert(duration, t); return this; }
-        public Sequence Join(Tween t) { Insert((float)lastAt, t); return this; }
-        public Sequence AppendInterval(float interval) { duration += interval; return this; }
-        public Sequence AppendCallback(TweenCallback callback) => Append(new Interval { onComplete = callback });
 
         public Sequence Insert(float atPosition, Tween t)
         {
             t.inSequence = true;
             items.Add((atPosition, t));
-            lastAt = atPosition;
             duration = Math.Max(duration, atPosition + t.delay + t.duration * Math.Max(t.loops, 1));
             return this;
         }
@@ -202,7 +196,7 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>The chained settings (SetEase, SetUpdate, SetLoops, SetDelay, OnComplete).</summary>
+    /// <summary>The chained settings (SetEase, SetUpdate, SetLoops, OnComplete).</summary>
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; t.curve = null; return t; }
@@ -211,7 +205,6 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         { t.loops = loops < 0 ? -1 : Math.Max(loops, 1); t.loopType = loopType; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 }

@@ -91,11 +91,6 @@ namespace NCMB
             increment(key, amount);
         }
 
-        public void Increment(string key, double amount)
-        {
-            increment(key, NCMBStore.ToJson(amount));
-        }
-
         /// <summary>Adds the value (or each item of a list) unless the stored list already has it.</summary>
         public void AddUniqueToList(string key, object value)
         {
@@ -119,11 +114,6 @@ namespace NCMB
         }
 
         /// <summary>Replaces every field with the stored ones; fails without an ObjectId.</summary>
-        public void FetchAsync()
-        {
-            FetchAsync(null);
-        }
-
         public virtual void FetchAsync(NCMBCallback callback)
         {
             NCMBException error = NCMBStore.NetworkError() ?? CheckAccess();

@@ -36,11 +36,6 @@ namespace NCMB
         }
 
         /// <summary>Fails if the name is empty or taken, or the password is empty.</summary>
-        public void SignUpAsync()
-        {
-            SignUpAsync(null);
-        }
-
         public void SignUpAsync(NCMBCallback callback)
         {
             if (NCMBStore.NetworkError() == null && !string.IsNullOrEmpty(ObjectId))
@@ -52,11 +47,6 @@ namespace NCMB
         }
 
         /// <summary>An unknown name or a wrong password fails with E401002.</summary>
-        public static void LogInAsync(string name, string password)
-        {
-            LogInAsync(name, password, null);
-        }
-
         public static void LogInAsync(string name, string password, NCMBCallback callback)
         {
             NCMBException error = NCMBStore.NetworkError();

@@ -1,5 +1,5 @@
 // Stand-in for the RuntimePermissionHelper plugin (Android runtime permissions): records each
-// request; the granted set is changed by the host with Grant / Revoke.
+// request; the host grants a permission with Grant.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,5 +24,4 @@ public static class RuntimePermissionHelper
 
     /// <summary>For the host: the player grants the permission.</summary>
     public static void Grant(string permission) => Granted.Add(permission);
-    public static void Revoke(string permission) => Granted.Remove(permission);
 }

@@ -32,6 +32,7 @@ namespace Assets.SimpleAndroidNotifications
         {
             var n = new ScheduledNotification { Id = nextId++, Delay = delay, Title = title, Message = message, SmallIconColor = smallIconColor, SmallIcon = smallIcon };
             Scheduled.Add(n);
+            Engine.Output("[device] notification in " + delay.TotalDays + " days: \"" + title + "\" \"" + message + "\"");
             return n.Id;
         }
 

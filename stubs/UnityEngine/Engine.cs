@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
-        static readonly List<(MonoBehaviour mb, string method, double at, float rate)> invokes = new List<(MonoBehaviour, string, double, float)>();
         static readonly List<(double at, Action act)> delayed = new List<(double, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
@@ -67,7 +66,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in objects.ToList()) if (!g.isAsset) DestroyNow(g);
-            objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear(); delayed.Clear();
+            objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); delayed.Clear();
             scenes.Clear(); assetBuilders.Clear(); assets.Clear(); asyncLoads.Clear();
             pendingLoad = null; activeScene = new Scene(-1, "", -1); Exceptions.Clear();
             Resetting?.Invoke();
@@ -85,7 +84,6 @@ namespace UnityEngine
             RunStarts();
             foreach (var mb in LiveBehaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate", null);
             foreach (var mb in LiveBehaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update", null);
-            RunInvokes();
             RunCoroutines(false);
             foreach (var mb in LiveBehaviours()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null);
             foreach (var d in delayed.Where(d => d.at <= Time.realtimeSinceStartup).ToList())
@@ -314,7 +312,6 @@ namespace UnityEngine
                 if (active && mb.enabledFlag) Call(mb, "OnDisable", null);
                 Call(mb, "OnDestroy", null);
                 StopAll(mb);
-                invokes.RemoveAll(i => i.mb == mb);
             }
             c.destroyed = true;
         }
@@ -384,21 +381,6 @@ namespace UnityEngine
                 if (mb.awoken && !mb.started && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start", null); }
         }
 
-        // ---- invokes ----
-        internal static void Invoke(MonoBehaviour mb, string method, float time, float rate) => invokes.Add((mb, method, Time.time + time, rate));
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.mb == mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.mb == mb && i.method == method);
-        static void RunInvokes()
-        {
-            foreach (var inv in invokes.Where(i => i.at <= Time.time).ToList())
-            {
-                invokes.Remove(inv);
-                if (!inv.mb) continue;
-                if (inv.rate > 0) invokes.Add((inv.mb, inv.method, inv.at + inv.rate, inv.rate));
-                if (inv.mb.isActiveAndEnabled) Call(inv.mb, inv.method, null);
-            }
-        }
-
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
@@ -413,11 +395,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour mb, IEnumerator e)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == mb && c.stack.Contains(e))) c.done = true;
         }
 
         internal static void StopAll(MonoBehaviour mb)
@@ -488,7 +465,6 @@ namespace UnityEngine
             try { scenes[index].build(); }
             catch (Exception ex) { LogException(ex); }
             finally { building--; loadingNow = false; }
-            Time.levelLoadTime = Time.time;
             foreach (var g in objects.Where(o => o.sceneRef.handle == loadingScene.handle && !o.destroyed).ToList())
                 foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
                     if (g.activeInHierarchy) Awaken(mb);
@@ -512,7 +488,6 @@ namespace UnityEngine
     }
 
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -520,19 +495,5 @@ namespace UnityEngine
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
-    }
-
-    public class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> pred;
-        public WaitUntil(Func<bool> pred) { this.pred = pred; }
-        public override bool keepWaiting => !pred();
-    }
-
-    public class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> pred;
-        public WaitWhile(Func<bool> pred) { this.pred = pred; }
-        public override bool keepWaiting => pred();
     }
 }

@@ -8,8 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         public bool orthographic = true;
@@ -17,11 +15,7 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public float aspect = (float)Screen.width / Screen.height;
         public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public int cullingMask = -1;
-        public float depth;
 
         public static Camera main => Engine.AllLiveObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
@@ -38,9 +32,6 @@ namespace UnityEngine
             var local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
             return new Vector3(local.x / UnitsPerPixel + Screen.width / 2f, local.y / UnitsPerPixel + Screen.height / 2f, local.z);
         }
-
-        public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
-        public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
     }
 
     public class Renderer : Component
@@ -49,93 +40,54 @@ namespace UnityEngine
         public bool enabled { get => on; set => on = value; }
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public Material material = new Material((Shader)null);
-        public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get => new[] { material }; set => material = value.FirstOrDefault(); }
-        public bool isVisible => on;
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
-        public Vector2 size = Vector2.one;
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
-        public float startWidth = 1, endWidth = 1, widthMultiplier = 1;
-        public Color startColor = Color.white, endColor = Color.white;
-        public bool useWorldSpace = true;
         public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
         public void SetPosition(int i, Vector3 p) { if (i >= points.Length) positionCount = i + 1; points[i] = p; }
-        public Vector3 GetPosition(int i) => points[i];
-        public void SetPositions(Vector3[] ps) { points = (Vector3[])ps.Clone(); }
     }
 
-    public class MeshRenderer : Renderer { }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public class Shader : Object { }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => props.TryGetValue("_MainTex", out var t) ? (Texture)t : null; set => props["_MainTex"] = value; }
         public Material(Shader s) { shader = s; }
-        public Material(Material m) { shader = m.shader; foreach (var kv in m.props) props[kv.Key] = kv.Value; }
         public void SetFloat(string n, float v) => props[n] = v;
         public float GetFloat(string n) => props.TryGetValue(n, out var v) && v is float f ? f : 0f;
-        public void SetInt(string n, int v) => props[n] = (float)v;
         public void SetColor(string n, Color c) => props[n] = c;
         public Color GetColor(string n) => props.TryGetValue(n, out var v) && v is Color c ? c : Color.white;
-        public void SetVector(string n, Vector4 v) => props[n] = v;
-        public void SetTexture(string n, Texture t) => props[n] = t;
-        public bool HasProperty(string n) => true;
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode;
-        public TextureWrapMode wrapMode;
     }
 
     public class Texture2D : Texture
     {
         public TextureFormat format;
-        public static Texture2D whiteTexture => new Texture2D(4, 4);
-        public static Texture2D blackTexture => new Texture2D(4, 4);
         public Texture2D(int w, int h) { width = w; height = h; format = TextureFormat.RGBA32; }
         public Texture2D(int w, int h, TextureFormat f, bool mip) { width = w; height = h; format = f; }
         public void ReadPixels(Rect r, int x, int y, bool mip = false) { }
         public void Apply() { }
         public void SetPixel(int x, int y, Color c) { }
-        public Color GetPixel(int x, int y) => Color.white;
         /// <summary>Encodes a blank image of the texture's size as a PNG file's bytes.</summary>
         public byte[] EncodeToPNG() => Png.Blank(Math.Max(1, width), Math.Max(1, height));
-        public bool LoadImage(byte[] data)
-        {
-            if (data == null || data.Length < 24) return false;
-            width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-            height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-            return true;
-        }
     }
-
-    public class RenderTexture : Texture { public static RenderTexture active; }
 
     public class Sprite : Object
     {
@@ -159,8 +111,6 @@ namespace UnityEngine
             File.WriteAllBytes(path, Png.Blank(Screen.width, Screen.height));
             Engine.Output("[device] screenshot " + path);
         }
-        public static void CaptureScreenshot(string file, int superSize) => CaptureScreenshot(file);
-        public static Texture2D CaptureScreenshotAsTexture() => new Texture2D(Screen.width, Screen.height);
     }
 
     static class Png
@@ -199,20 +149,13 @@ namespace UnityEngine
         public static readonly List<string> Drawn = new List<string>();
         public static void DrawWireCube(Vector3 c, Vector3 s) => Drawn.Add($"WireCube center {matrix.MultiplyPoint(c)} size {Vector3.Scale(matrix.scale, s)}");
         public static void DrawFrustum(Vector3 c, float fov, float max, float min, float aspect) => Drawn.Add($"Frustum center {matrix.MultiplyPoint(c)} fov {fov} range {min}-{max} aspect {aspect:F2}");
-        public static void DrawLine(Vector3 a, Vector3 b) => Drawn.Add($"Line {a} {b}");
     }
 
     public static class GUI
     {
         public static Color color = Color.white;
-        public static int depth;
         public static void DrawTexture(Rect r, Texture t) { }
-        public static void Label(Rect r, string text) { }
-        public static void Label(Rect r, string text, GUIStyle s) { }
     }
-
-    public class GUIStyle { public int fontSize; public GUIStyleState normal = new GUIStyleState(); }
-    public class GUIStyleState { public Color textColor; }
 
     [Serializable]
     public class AnimationCurve
@@ -220,7 +163,6 @@ namespace UnityEngine
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
         public float Evaluate(float t)
         {
             if (keys == null || keys.Length == 0) return 0;
@@ -242,24 +184,18 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f;
+        public bool loop;
         float startedAt = -1;
         /// <summary>Playing from Play until Stop, or until the clip's length has passed (unless it loops).</summary>
         public bool isPlaying => startedAt >= 0 && (loop || clip == null || Time.realtimeSinceStartup - startedAt < clip.length);
         public float time => startedAt < 0 ? 0 : Time.realtimeSinceStartup - startedAt;
         public void Play() { startedAt = Time.realtimeSinceStartup; }
         public void Stop() { startedAt = -1; }
-        public void Pause() { startedAt = -1; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float v) { }
     }
 
     public static class AudioListener
     {
         public static float volume = 1f;
-        public static bool pause;
     }
-
-    public class AudioListenerComponent : Behaviour { }
 }

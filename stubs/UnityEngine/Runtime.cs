@@ -14,12 +14,8 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime => realtimeSinceStartup;
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
-        internal static float levelLoadTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        public static float fixedTime => time;
         internal static void Advance(float dt)
         {
             frameCount++;
@@ -28,7 +24,7 @@ namespace UnityEngine
             time += deltaTime;
             realtimeSinceStartup += dt;
         }
-        internal static void Reset() { timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = levelLoadTime = 0; frameCount = 0; }
+        internal static void Reset() { timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; frameCount = 0; }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, E = 101, Q = 113, S = 115, W = 119, Z = 122, X = 120, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftShift = 304, Mouse0 = 323 }
@@ -36,38 +32,31 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     /// <summary>Input state set by the host before each frame.</summary>
     public static class Input
     {
         static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
-        static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly List<(KeyCode key, bool press)> queuedKeys = new List<(KeyCode, bool)>();
         static readonly List<(int button, bool press)> queuedButtons = new List<(int, bool)>();
         public static Vector3 mousePosition;
         public static List<Touch> touches = new List<Touch>();
-        public static bool multiTouchEnabled = true;
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int i) => touches[i];
-        public static bool touchSupported => true;
 
         public static bool GetMouseButton(int b) => held[b];
         public static bool GetMouseButtonDown(int b) => down[b];
         public static bool GetMouseButtonUp(int b) => up[b];
         public static bool GetKey(KeyCode k) => keysHeld.Contains(k);
         public static bool GetKey(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKey(k);
-        public static bool GetKeyDown(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKeyDown(k);
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => keysUp.Contains(k);
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
-        public static bool anyKeyDown => keysDown.Count > 0 || down.Any(d => d);
 
         // host side
         public static void SetMouseButton(int b, bool pressed) => queuedButtons.Add((b, pressed));
@@ -86,14 +75,14 @@ namespace UnityEngine
             foreach (var (k, p) in queuedKeys)
             {
                 if (p && keysHeld.Add(k)) keysDown.Add(k);
-                if (!p && keysHeld.Remove(k)) keysUp.Add(k);
+                if (!p) keysHeld.Remove(k);
             }
             queuedKeys.Clear();
         }
         internal static void EndFrame()
         {
             for (int i = 0; i < 3; i++) { down[i] = false; up[i] = false; }
-            keysDown.Clear(); keysUp.Clear();
+            keysDown.Clear();
         }
         internal static void Reset()
         {
@@ -134,7 +123,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float v) { Remove(key); Values["f:" + key] = v.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
         public static void SetString(string key, string v) { Remove(key); Values["s:" + key] = v ?? ""; }
         public static bool HasKey(string key) => Values.ContainsKey("i:" + key) || Values.ContainsKey("f:" + key) || Values.ContainsKey("s:" + key);
-        public static void DeleteKey(string key) => Remove(key);
         public static void DeleteAll() => Values.Clear();
         static void Remove(string key) { Values.Remove("i:" + key); Values.Remove("f:" + key); Values.Remove("s:" + key); }
 
@@ -160,10 +148,6 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static bool isEditor = false;
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-persistent");
-        public static int targetFrameRate = -1;
-        public static bool isPlaying => true;
-        public static string version = "1.0";
-        public static string identifier = "com.example.game";
         public static readonly List<string> OpenedUrls = new List<string>();
         internal static bool quitRequested;
         /// <summary>True once the game called Quit.</summary>
@@ -185,13 +169,10 @@ namespace UnityEngine
 
         [Obsolete("Use SceneManager.LoadSceneAsync")]
         public static AsyncOperation LoadLevelAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name);
-        [Obsolete("Use SceneManager.LoadSceneAsync")]
-        public static AsyncOperation LoadLevelAsync(int index) => SceneManagement.SceneManager.LoadSceneAsync(index);
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         static void Write(object m, LogType t)
         {
             string s = m?.ToString() ?? "Null";
@@ -199,67 +180,31 @@ namespace UnityEngine
             Application.RaiseLog(s, "", t);
         }
         public static void Log(object m) => Write(m, LogType.Log);
-        public static void Log(object m, Object ctx) => Write(m, LogType.Log);
         public static void LogFormat(string f, params object[] a) => Write(string.Format(f, a), LogType.Log);
         public static void LogWarning(object m) => Write(m, LogType.Warning);
-        public static void LogWarning(object m, Object ctx) => Write(m, LogType.Warning);
         public static void LogError(object m) => Write(m, LogType.Error);
-        public static void LogError(object m, Object ctx) => Write(m, LogType.Error);
-        public static void LogErrorFormat(string f, params object[] a) => Write(string.Format(f, a), LogType.Error);
         public static void LogException(Exception e) => Write(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace, LogType.Exception);
-        public static void DrawLine(Vector3 a, Vector3 b, Color c = default, float d = 0) { }
-        public static void Assert(bool c) { if (!c) Write("Assertion failed", LogType.Assert); }
     }
 
     public static class Screen
     {
         public static int width = 1080;
         public static int height = 1920;
-        public static float dpi = 440;
-        public static bool fullScreen = true;
-        public static int sleepTimeout;
-        public static Rect safeArea => new Rect(0, 0, width, height);
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class Resources
     {
         public static Object Load(string path) => Engine.LoadAsset(path);
-        public static T Load<T>(string path) where T : Object => Engine.LoadAsset(path) as T;
-        public static Object Load(string path, Type t) => Engine.LoadAsset(path);
-    }
-
-    public static class Handheld
-    {
-        public static void Vibrate() => Engine.Output("[device] vibrate");
-    }
-
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier = "device-0001";
-        public static string deviceModel = "Phone";
-        public static string operatingSystem = "Android OS 12";
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float h = 8) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
     [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute(int lines = 3) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute(int a = 3, int b = 3) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string n) { } }
-    [AttributeUsage(AttributeTargets.Method)] public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
-    }
+    public class ScriptableObject : Object { }
 }
 
 namespace UnityEngine.SceneManagement
@@ -270,8 +215,6 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
         public int buildIndex { get; }
         internal Scene(int handle, string name, int index) { this.handle = handle; this.name = name; buildIndex = index; }
-        public bool IsValid() => handle != 0;
-        public bool isLoaded => handle != 0;
         public override string ToString() => name;
     }
 
@@ -280,11 +223,9 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static int sceneCountInBuildSettings => Engine.scenes.Count;
-        public static int sceneCount => 1;
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         internal static void RaiseLoaded(Scene s) => sceneLoaded?.Invoke(s, LoadSceneMode.Single);
         public static Scene GetActiveScene() => Engine.activeScene;
-        public static Scene GetSceneByBuildIndex(int i) => i >= 0 && i < Engine.scenes.Count ? new Scene(i + 1000, Engine.scenes[i].name, i) : default;
 
         public static void LoadScene(string name) => LoadScene(Index(name));
         public static void LoadScene(int index) { if (index >= 0) Engine.pendingLoad = (index, null); }
@@ -315,7 +256,6 @@ namespace UnityEngine
         public bool allowSceneActivation = true;
         public bool isDone { get; private set; }
         public float progress { get; private set; }
-        public int priority;
         public event Action<AsyncOperation> completed;
         internal AsyncOperation(int index) { sceneIndex = index; }
         internal void Tick()

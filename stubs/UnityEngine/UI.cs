@@ -15,15 +15,6 @@ namespace UnityEngine
         public RenderMode renderMode;
         public Camera worldCamera;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public float planeDistance = 100;
-        public bool overrideSorting;
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
     }
 
     public class CanvasRenderer : Component { }
@@ -33,7 +24,7 @@ namespace UnityEngine
         public Vector3 position;
         public Vector3 normal;
         public Color32 color;
-        public Vector2 uv0, uv1;
+        public Vector2 uv0;
         public static UIVertex simpleVert => new UIVertex { color = new Color32(255, 255, 255, 255), normal = Vector3.back };
     }
 }
@@ -58,9 +49,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction a) => calls.Add(a);
-        public void RemoveListener(UnityAction a) => calls.Remove(a);
-        public void RemoveAllListeners() => calls.Clear();
-        public int GetPersistentEventCount() => calls.Count;
         public void Invoke() { foreach (var c in calls.ToList()) c(); }
         internal override UnityEventBase CloneFor(Dictionary<object, object> map)
         {
@@ -74,8 +62,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) => calls.Add(a);
-        public void RemoveListener(UnityAction<T0> a) => calls.Remove(a);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 v) { foreach (var c in calls.ToList()) c(v); }
         internal override UnityEventBase CloneFor(Dictionary<object, object> map)
         {
@@ -92,39 +78,22 @@ namespace UnityEngine.EventSystems
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData e); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData e); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData e); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData e); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData e); }
     public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData e); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData e); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData e); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData e); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData e); }
 
     public class BaseEventData { }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
-        public Vector2 position, delta, pressPosition, scrollDelta;
-        public InputButton button;
-        public GameObject pointerEnter, pointerPress, pointerDrag;
-        public int clickCount;
-        public bool dragging;
+        public Vector2 position, delta;
         public PointerEventData(EventSystem es) { }
     }
 
-    public class UIBehaviour : MonoBehaviour
-    {
-        protected virtual void Awake() { }
-        protected virtual void OnEnable() { }
-        protected virtual void Start() { }
-        protected virtual void OnDisable() { }
-    }
+    public class UIBehaviour : MonoBehaviour { }
 
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current;
-    }
+    public class EventSystem : UIBehaviour { }
 }
 
 namespace UnityEngine.UI
@@ -136,56 +105,34 @@ namespace UnityEngine.UI
         [SerializeField] protected Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set { m_Color = value; SetVerticesDirty(); } }
         public bool raycastTarget = true;
-        public Material material;
         public virtual Texture mainTexture => null;
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
         /// <summary>The vertices the last rebuild produced.</summary>
         public readonly List<UIVertex> Vertices = new List<UIVertex>();
         public virtual void SetVerticesDirty() { }
-        public virtual void SetAllDirty() { }
         /// <summary>Fills the vertex list as the canvas does on a rebuild.</summary>
         public void Rebuild() { Vertices.Clear(); OnFillVBO(Vertices); }
         protected virtual void OnFillVBO(List<UIVertex> vbo) { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
     }
 
-    public class MaskableGraphic : Graphic { public bool maskable = true; }
+    public class MaskableGraphic : Graphic { }
 
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize = 14;
-        public TextAnchor alignment;
-        public Font font;
-        public FontStyle fontStyle;
-        public float lineSpacing = 1;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Sprite overrideSprite { get => sprite; set => sprite = value; }
-        public Type type;
         public float fillAmount = 1;
-        public bool preserveAspect;
         public override Texture mainTexture => sprite?.texture;
-        public void SetNativeSize() { }
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-        public override Texture mainTexture => texture;
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
     }
 
     public class Button : Selectable
@@ -194,14 +141,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         /// <summary>A tap on the button, as the event system delivers it.</summary>
         public void Press() { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
-    }
-
-    public class Toggle : Selectable
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        bool on;
-        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
     }
 
     public class Slider : Selectable
@@ -230,26 +169,19 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public Graphic placeholder;
-        public Text textComponent;
-        public int characterLimit;
         string t = "";
         public string text { get => t; set { t = value ?? ""; onValueChanged.Invoke(t); } }
     }
 
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content;
-        public RectTransform viewport;
-        public bool horizontal = true, vertical = true, inertia = true;
+        public bool horizontal = true, vertical = true;
         public Vector2 velocity;
-        public float decelerationRate = 0.135f;
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         Vector2 dragStartContent, dragStartPointer;
         public bool IsDragging { get; private set; }
-        public Vector2 normalizedPosition { get; set; }
-        public float horizontalNormalizedPosition { get; set; }
-        public float verticalNormalizedPosition { get; set; }
         public virtual void OnInitializePotentialDrag(PointerEventData e) { velocity = Vector2.zero; }
         public virtual void OnBeginDrag(PointerEventData e) { IsDragging = true; dragStartPointer = e.position; dragStartContent = content ? content.anchoredPosition : Vector2.zero; }
         public virtual void OnDrag(PointerEventData e)
@@ -262,18 +194,6 @@ namespace UnityEngine.UI
             onValueChanged.Invoke(content.anchoredPosition);
         }
         public virtual void OnEndDrag(PointerEventData e) { IsDragging = false; }
-        public virtual void OnScroll(PointerEventData e) { }
         public void StopMovement() { velocity = Vector2.zero; }
     }
-
-    public class LayoutElement : UIBehaviour { public float preferredWidth, preferredHeight; }
-    public class CanvasScaler : UIBehaviour { public Vector2 referenceResolution; }
-    public class GraphicRaycaster : UIBehaviour { }
-}
-
-namespace UnityEngine
-{
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public class Font : Object { }
 }
