@@ -127,6 +127,16 @@ public static class Host
     /// <summary>Runs one command line; returns false for an unknown command.</summary>
     public static bool Run(string line)
     {
+        try { return Do(line); }
+        catch (Exception ex) when (ex is IndexOutOfRangeException || ex is FormatException || ex is NullReferenceException || ex is ArgumentException)
+        {
+            Say("cannot run \"" + line.Trim() + "\": " + ex.Message);
+            return false;
+        }
+    }
+
+    static bool Do(string line)
+    {
         var w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0 || w[0].StartsWith("#")) return true;
         echo?.WriteLine("> " + line.Trim());
@@ -166,9 +176,6 @@ public static class Host
             case "lang": Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), w[1], true); break;
             case "answer": DialogManager.Answer(w[1] == "yes"); Frames(1); break;
             case "clock": UnbiasedTime.Offset += TimeSpan.FromHours(double.Parse(w[1], CultureInfo.InvariantCulture)); break;
-            case "pref":
-                if (int.TryParse(w[2], out int iv)) PlayerPrefs.SetInt(w[1], iv); else PlayerPrefs.SetString(w[1], string.Join(" ", w.Skip(2)));
-                break;
             case "nofill": if (w[1] == "mopub") MoPub.NothingReady = w.Length < 3 || w[2] != "off"; else AppLovin.NothingReady = w.Length < 3 || w[2] != "off"; break;
             case "scene": Say("scene " + ActiveScene); break;
             case "prefs": foreach (var p in PlayerPrefs.Dump().Where(p => w.Length < 2 || p.StartsWith(w[1] + "="))) Say(p); break;

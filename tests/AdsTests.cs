@@ -53,7 +53,7 @@ public class AdsTests
         HomeTests.Home();
         MoPub.NothingReady = true;
         Host.Run("press Stages/1"); Host.Seconds(2);
-        Host.Run("pref remainHint 0");
+        Game.Pref("remainHint 0");
         Host.Run("press Hint");
         Host.Run("press HintMenu/Watch");
         Assert.Equal(1, Logged("[device] AppLovin rewarded video shown"));
@@ -82,13 +82,15 @@ public class AdsTests
     [Fact]
     public void NoAdsBlocksInterstitialAndBannerButNotRewarded()
     {
-        HomeTests.Home("IsNotAdEnabled 1", "remainHint 0");
-        Host.Seconds(1);
-        Assert.Equal(0, Logged("MoPub banner"));
-        Host.Run("press Stages/1"); Host.Seconds(2);
+        StoreTests.Buy("removeads");
+        Game.Pref("remainHint 0");
+        Host.Run("press StoreMenu/Close"); Host.Seconds(1);
+        int from = Host.Log.Count;
         AllAdManager.Instance.ShowInterstitial_Must(); Host.Seconds(2);
         AllAdManager.Instance.ShowBanner(); Host.Seconds(1);
-        Assert.Equal(0, Logged("[device] MoPub interstitial") + Logged("[device] AppLovin interstitial") + Logged("MoPub banner"));
+        Host.Run("press Quit"); Host.Seconds(3);
+        Host.Run("press Stages/1"); Host.Seconds(2);
+        Assert.DoesNotContain(Host.Log.Skip(from), l => l.Contains("[device] MoPub interstitial") || l.Contains("[device] AppLovin interstitial") || l.Contains("MoPub banner"));
         Host.Run("press Hint");
         Host.Run("press HintMenu/Watch"); Host.Seconds(1.5f);
         Assert.Equal(1, Hints);

@@ -52,7 +52,7 @@ public class ClearTests
     public void UpsideDownClearIsRecordedForThatWorld()
     {
         HintTests.Stage(1);
-        Host.Run("pref upsideDown 1");
+        Game.Pref("upsideDown 1");
         Host.Run("contact Ball_A Goal");
         Assert.Equal(2, PlayerPrefs.GetInt("status1_UpsideDown"));
         Assert.NotEqual(2, PlayerPrefs.GetInt("status1"));
@@ -96,7 +96,7 @@ public class ClearTests
     public void ClearedSceneShowsTheStageAndTheClearCountAndClosesTheARManager()
     {
         Game.New(false);
-        foreach (var p in new[] { "preStageIndex 1_3", "status1 2", "status2_UpsideDown 2" }) Host.Run("pref " + p);
+        foreach (var p in new[] { "preStageIndex 1_3", "status1 2", "status2_UpsideDown 2" }) Game.Pref(p);
         B.Add<ARManager>(B.Go("ARManager")); // kept across loads until a cleared scene closes it
         SceneManager.LoadScene("Cleared"); Host.Frames(2);
         Assert.Null(Host.Find("ARManager", true));
@@ -107,8 +107,8 @@ public class ClearTests
     [Fact]
     public void NextInTheClearedSceneLoadsTheNextStage()
     {
-        Game.New(false);
-        Host.Run("pref unlocked 1");
+        StoreTests.Buy("slds_unlock_all");
+        Host.Seconds(1);
         LevelLockChecker.PreSceneName = "5";
         SceneManager.LoadScene("Cleared"); Host.Frames(2);
         Host.Run("press NextButton"); Host.Seconds(1.5f);

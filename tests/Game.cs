@@ -13,4 +13,11 @@ public static class Game
         Host.Setup(Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N")));
         if (start) Host.Start();
     }
+
+    /// <summary>Writes a saved value from "KEY VALUE" (an int, or else a string).</summary>
+    public static void Pref(string keyValue)
+    {
+        var kv = keyValue.Split(' ', 2);
+        if (int.TryParse(kv[1], out int v)) UnityEngine.PlayerPrefs.SetInt(kv[0], v); else UnityEngine.PlayerPrefs.SetString(kv[0], kv[1]);
+    }
 }

@@ -43,10 +43,12 @@ public class HintTests
     [Fact]
     public void MoreThanAThousandHintsIsInfinite()
     {
-        Stage(1, "remainHint 2000");
+        StoreTests.Buy("infinitehints");
+        Host.Run("press StoreMenu/Close"); Host.Run("press Quit"); Host.Seconds(3);
+        Host.Run("press Stages/1"); Host.Seconds(2);
         Assert.True(Shown("InfinityMode"));
         Host.Run("press Hint");
-        Assert.Equal(2000, Hints);
+        Assert.Equal(2001, Hints);
         Assert.True(Shown("Hints/1"));
     }
 
@@ -69,7 +71,7 @@ public class HintTests
     public void PendingRemoveAdsFlagRaisesTheAlertOnceInTheSystemLanguage()
     {
         HomeTests.Home();
-        Host.Run("lang Japanese"); Host.Run("pref flag_RemoveAds 1");
+        Host.Run("lang Japanese"); Game.Pref("flag_RemoveAds 1");
         Host.Run("press Stages/1"); Host.Seconds(2);
         Assert.True(Shown("AlertRemoveAds/JP"));
         Assert.False(Shown("AlertRemoveAds/EN"));

@@ -8,7 +8,7 @@ public class HomeTests
     internal static void Home(params string[] setup)
     {
         Game.New(false);
-        foreach (var p in setup) Host.Run(p.StartsWith("lang ") ? p : "pref " + p);
+        foreach (var p in setup) if (p.StartsWith("lang ")) Host.Run(p); else Game.Pref(p);
         Host.Start();
         foreach (var c in new[] { "wait 5", "swipe -20 0 20 0", "wait 5s" }) Host.Run(c);
         Assert.Equal("Home", Host.ActiveScene);

@@ -22,6 +22,13 @@ public class StoreTests
         Assert.True(Host.Find("StoreMenuBackground") != null);
     }
 
+    /// <summary>Stage 1 with the store open, and the product marked paid by this test's own call.</summary>
+    internal static void Buy(string product)
+    {
+        OpenStore();
+        BillingStandIn.CompletePurchaseForTest(Purchaser.Instance, product);
+    }
+
     [Fact]
     public void OpeningFillsThePricesAndBuyingEndsUnpaid()
     {
@@ -67,8 +74,7 @@ public class StoreTests
     [InlineData("infinitehints", 2001)]
     public void PaidHintsAreAdded(string product, int hints)
     {
-        OpenStore();
-        BillingStandIn.CompletePurchaseForTest(Purchaser.Instance, product);
+        Buy(product);
         Assert.Equal(hints, Hints);
         Assert.Equal("" + hints, Host.Find("RemainHint", true).GetComponent<UnityEngine.UI.Text>().text);
     }
@@ -91,8 +97,7 @@ public class StoreTests
     [Fact]
     public void PaidUnlockOpensEveryStageAndReloadsTheScene()
     {
-        OpenStore();
-        BillingStandIn.CompletePurchaseForTest(Purchaser.Instance, "slds_unlock_all");
+        Buy("slds_unlock_all");
         Host.Seconds(1);
         Assert.True(LevelLockChecker.IsAllUnlockedData());
         Assert.Equal(1, PlayerPrefs.GetInt("status120"));
