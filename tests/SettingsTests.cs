@@ -82,9 +82,11 @@ public class SettingsTests
     {
         Home();
         Assert.NotNull(Host.Find("Stages/120/Lock"));
+        Host.Find("Debug", true).SetActive(true); // hidden from players; the test opens it
         Host.Run("press PrefSet2"); Host.Run("wait 2");
         Assert.Equal("Home", Host.ActiveScene);
         Assert.Null(Host.Find("Stages/120/Lock")); Assert.Equal(1, PlayerPrefs.GetInt("status120_UpsideDown"));
+        Host.Find("Debug", true).SetActive(true);
         Host.Run("press PrefDel"); Host.Run("wait 2");
         Assert.Equal(0, PlayerPrefs.GetInt("status120")); Assert.NotNull(Host.Find("Stages/120/Lock"));
     }

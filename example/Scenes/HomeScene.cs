@@ -137,12 +137,15 @@ public static class HomeScene
         var lc = B.Add<LogoChanger>(logos.gameObject);
         foreach (var l in langs) B.Set(lc, "logo_" + l, B.Image("Logo_" + l, logos, l == "eng").gameObject);
         B.Add<RuntimePermission>(manager, new { permission = "android.permission.WRITE_EXTERNAL_STORAGE" });
-        var debug = B.UI("Debug", canvas);
+        // The developers' debug panel is hidden: a player cannot reach it, so its unlock-all stays
+        // behind the store's purchase.
+        var debug = B.UI("Debug", canvas, active: false);
         var dm = B.Add<DebugManager>(debug);
         B.Button("PrefDel", debug.transform, dm.PrefDel);
         B.Button("PrefSet", debug.transform, dm.PrefSet);
         B.Button("PrefSet2", debug.transform, dm.PrefSet2);
-        B.Add<LogMenu>(debug, new { m_textUI = B.Text("LogText", debug.transform) });
+        var logMenu = B.UI("LogMenu", canvas);
+        B.Add<LogMenu>(logMenu, new { m_textUI = B.Text("LogText", logMenu.transform) });
     }
 
     /// <summary>A stage button (StageRect: number text, lock and check marks; OnClick MoveScene).</summary>
