@@ -76,7 +76,7 @@ public static class Host
             var mi = ms[0];
             object[] args = arg == null ? null : new[] { ParseArg(arg, mi.GetParameters()[0].ParameterType) };
             try { mi.Invoke(c, args); }
-            catch (System.Reflection.TargetInvocationException ex) { Engine.Exceptions.Add(ex.InnerException); Debug.LogException(ex.InnerException); }
+            catch (System.Reflection.TargetInvocationException ex) { Engine.LogException(ex.InnerException); }
             return true;
         }
         Say(obj + " has no method " + method);

@@ -98,7 +98,7 @@ namespace DG.Tweening
         {
             if (cb == null) return;
             try { cb(); }
-            catch (Exception ex) { Engine.Exceptions.Add(ex); Debug.LogException(ex); }
+            catch (Exception ex) { Engine.LogException(ex); }
         }
     }
 

@@ -118,8 +118,6 @@ namespace UnityEngine
             foreach (var mb in b.GetComponents<MonoBehaviour>().ToList()) if (mb.isActiveAndEnabled) Call(mb, m, new object[] { ca });
         }
 
-        public static IEnumerable<GameObject> AllObjects() => AllLiveObjects();
-
         // ---- objects ----
         internal static void Register(GameObject g)
         {
@@ -127,7 +125,8 @@ namespace UnityEngine
             objects.Add(g);
         }
 
-        internal static IEnumerable<GameObject> AllLiveObjects() => objects.Where(g => !g.destroyed && !g.isAsset).ToList();
+        /// <summary>Every object in the loaded scenes (prefab assets left out).</summary>
+        public static IEnumerable<GameObject> AllObjects() => objects.Where(g => !g.destroyed && !g.isAsset).ToList();
 
         static List<MonoBehaviour> LiveBehaviours() =>
             objects.Where(g => !g.destroyed && !g.isAsset && g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(c => !c.destroyed).ToList();
@@ -143,7 +142,7 @@ namespace UnityEngine
             if (mb.awoken || mb.destroyed) return;
             mb.awoken = true;
             Call(mb, "Awake", null);
-            if (mb.enabledFlag && !mb.destroyed && mb.go.activeInHierarchy) { mb.enableCalled = true; Call(mb, "OnEnable", null); }
+            if (mb.enabledFlag && !mb.destroyed && mb.go.activeInHierarchy) Call(mb, "OnEnable", null);
         }
 
         internal static void HierarchyActivationChanged(GameObject g, bool now)
@@ -326,7 +325,7 @@ namespace UnityEngine
         internal static GameObject Find(string name)
         {
             var parts = name.TrimStart('/').Split('/');
-            foreach (var g in AllLiveObjects())
+            foreach (var g in AllObjects())
             {
                 if (g.name != parts[0] || !g.activeInHierarchy) continue;
                 if (name.StartsWith("/") && g.transform.parentT != null) continue;
@@ -369,7 +368,8 @@ namespace UnityEngine
             try { return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture); } catch { return v; }
         }
 
-        internal static void LogException(Exception ex)
+        /// <summary>Records and logs an exception thrown by game code, as the engine logs it.</summary>
+        public static void LogException(Exception ex)
         {
             Exceptions.Add(ex);
             Debug.LogException(ex);

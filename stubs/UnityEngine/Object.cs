@@ -40,7 +40,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object o) => Engine.DontDestroy(o);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.AllLiveObjects().SelectMany(g => g.components).OfType<T>().Concat(Engine.AllLiveObjects().OfType<T>()).Where(o => o is Component c ? c.gameObject.activeInHierarchy : true).ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.AllObjects().SelectMany(g => g.components).OfType<T>().Concat(Engine.AllObjects().OfType<T>()).Where(o => o is Component c ? c.gameObject.activeInHierarchy : true).ToArray();
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -162,7 +162,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started, enableCalled;
+        internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public static void print(object message) => Debug.Log(message);

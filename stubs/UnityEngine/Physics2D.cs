@@ -60,7 +60,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         static IEnumerable<Collider2D> Colliders() =>
-            Engine.AllLiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled);
+            Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled);
 
         public static Collider2D OverlapPoint(Vector2 p) => Colliders().FirstOrDefault(c => c.OverlapPoint(p));
 
