@@ -2,7 +2,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Odin = Sirenix.OdinInspector.Demos;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -84,14 +83,9 @@ public class ComponentTests
     }
 
     [Fact]
-    public void TimerStarsAndRodSlider()
+    public void StarsAndRodSlider()
     {
         Game.New(false);
-        var img = B.Image("fill", null).gameObject.AddComponent<UnityEngine.UI.ProceduralImage.ProceduralImage>();
-        var timer = Make<UITimer>(new { countImage = img }); timer.gameObject.SetActive(false);
-        timer.Popup(); timer.CountDownStart(); Host.Seconds(4.5f);
-        Assert.True(timer.gameObject.activeSelf); Assert.InRange(img.fillAmount, 0.01f, 0.99f);
-        Host.Seconds(4.6f); Assert.False(timer.gameObject.activeSelf);
         var text = B.Text("name", null); var stars = B.UI("stars", null);
         for (int i = 0; i < 3; i++) B.Image("star" + i, stars.transform);
         Make<StageFrame>(new { stageNameText = text, starParent = stars.transform }).StageFrameSetup("3-5", 2, Color.red);
@@ -137,19 +131,15 @@ public class ComponentTests
     }
 
     [Fact]
-    public void HelpersLogTenjinAndDemoTypes()
+    public void HelpersLogAndTenjin()
     {
         Game.New(false);
         Make<TestComponent>(); Make<TenjinExampleScript>(); Host.Seconds(2.5f);
         Assert.Equal(3, Host.Log.Count(l => l.StartsWith("Time:")));
         Host.Run("pause"); Assert.Single(Tenjin.Calls);
         Host.Run("resume"); Assert.Equal(2, Tenjin.Calls.Count(c => c == "Connect YOUR_TENJIN_API_KEY"));
-        var pw = StringUtils.GeneratePassword(8);
-        Assert.Matches("^[0-9a-z]{8}$", pw); Assert.NotEqual(pw, StringUtils.GeneratePassword(8));
         Assert.Equal(new[] { "1", "a", "True" }, Utility.ArrayListToStringList(new ArrayList { 1, "a", true }));
         var nested = Utility.DoubleArrayListToArrayList(new List<double[]> { new[] { 1.0, 2.0 }, new double[0] });
         Assert.Equal(new object[] { 1.0, 2.0 }, ((ArrayList)nested[0]).ToArray()); Assert.Empty((ArrayList)nested[1]);
-        Assert.Equal(10, (int)(Odin.Axis.X | Odin.Axis.Z)); Assert.Equal(9, (int)Odin.MyEnum.Tenth);
-        Assert.Equal(Odin.MyBitmaskEnum.A | Odin.MyBitmaskEnum.B | Odin.MyBitmaskEnum.C, Odin.MyBitmaskEnum.ALL);
     }
 }

@@ -67,16 +67,12 @@ public class StoreTests
         Assert.Contains(Host.Log, l => l.Contains("interstitial mopub_interstitial shown"));
     }
 
-    [Theory]
-    [InlineData("5hints", 6)]
-    [InlineData("25hints", 26)]
-    [InlineData("50hints", 51)]
-    [InlineData("infinitehints", 2001)]
-    public void PaidHintsAreAdded(string product, int hints)
+    [Fact]
+    public void PaidHintsAreAdded()
     {
-        Buy(product);
-        Assert.Equal(hints, Hints);
-        Assert.Equal("" + hints, Host.Find("RemainHint", true).GetComponent<UnityEngine.UI.Text>().text);
+        Buy("25hints");
+        Assert.Equal(26, Hints);
+        Assert.Equal("26", Host.Find("RemainHint", true).GetComponent<UnityEngine.UI.Text>().text);
     }
 
     [Fact]

@@ -82,6 +82,7 @@ public class TimeKeeper : MonoBehaviour
         Instance = this;
         // With nothing saved, as on first launch, a fresh six-hour wait begins.
         unbiasedTimerEndTimestamp = ReadTimestamp("unbiasedTimer", UnbiasedTime.Instance.Now().AddSeconds(defaultWaitingSeconds));
+        if (!PlayerPrefs.HasKey("unbiasedTimer")) WriteTimestamp("unbiasedTimer", unbiasedTimerEndTimestamp);
     }
 
     void Update()

@@ -17,6 +17,7 @@ public class TimeKeeper_Skin : MonoBehaviour {
     void Awake()
     {
         time_gameStart = ReadTimestamp("time_gameStart", UnbiasedTime.Instance.Now());
+        if (!PlayerPrefs.HasKey("time_gameStart")) WriteTimestamp("time_gameStart", time_gameStart);
     }
 
     void Update()
