@@ -66,7 +66,8 @@ public class SkinTests
         Assert.Equal("3:00:00", Text("UnlockText"));
         Assert.True(Host.Find("Time").activeSelf);
         Host.Run("clock 1.5");
-        Host.Run("wait 1");
+        // The first play's start stays through a reload with no pause in between.
+        foreach (var c in new[] { "press Retry", "wait 3s", "press Skin", "wait 1s", "drag BallScroll 0 600" }) Host.Run(c);
         Assert.Equal("1:30:00", Text("UnlockText"));
     }
 

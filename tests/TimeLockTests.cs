@@ -19,6 +19,10 @@ public class TimeLockTests
         Assert.True(Shown("NewRow_Top/1_1/Lock")); Assert.True(Shown("NewRow_Top/2_1")); Assert.True(Shown("NewRow_Top/3_1"));
         Assert.Equal("1-1", Text("NewRow_Top/1_1/Level"));
         Assert.False(Shown("NewRow_Buttom/NewRow_Buttom_1"));
+        // The wait goes on from where it was after a stage, with no pause in between.
+        Host.Run("clock 1"); Host.Run("press Stages/1"); Host.Seconds(2);
+        Host.Run("back"); Host.Seconds(2.5f);
+        Assert.StartsWith("4:59:", Text("TimeLeft"));
     }
 
     [Fact]
