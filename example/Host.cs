@@ -52,44 +52,19 @@ public static class Host
         return Engine.AllObjects().FirstOrDefault(o => o.name == name || PathOf(o).EndsWith("/" + name));
     }
 
+    static GameObject Need(string name) => Find(name) ?? throw new ArgumentException("no active object " + name);
+
     static string PathOf(GameObject g) => g.transform.parent == null ? "/" + g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
 
-    /// <summary>Calls a public method on the named object, as a Button's OnClick does; returns false if none.</summary>
-    public static bool Press(string obj, string method = null, string arg = null)
+    /// <summary>Taps the named object's Button: its OnClick runs, unless a panel shown over it takes the tap.</summary>
+    public static void Press(string obj)
     {
         var g = Find(obj);
-        if (g == null) { Say("no active object " + obj); return false; }
-        if (method == null)
-        {
-            var b = g.GetComponent<Button>();
-            if (b == null) { Say(obj + " has no button"); return false; }
-            b.Press();
-            return true;
-        }
-        string comp = null;
-        if (method.Contains('.')) { comp = method.Substring(0, method.LastIndexOf('.')); method = method.Substring(method.LastIndexOf('.') + 1); }
-        foreach (var c in g.GetComponents<MonoBehaviour>())
-        {
-            if (comp != null && c.GetType().Name != comp) continue;
-            var ms = c.GetType().GetMethods().Where(m => m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1)).ToList();
-            if (ms.Count == 0) continue;
-            var mi = ms[0];
-            object[] args = arg == null ? null : new[] { ParseArg(arg, mi.GetParameters()[0].ParameterType) };
-            try { mi.Invoke(c, args); }
-            catch (System.Reflection.TargetInvocationException ex) { Engine.LogException(ex.InnerException); }
-            return true;
-        }
-        Say(obj + " has no method " + method);
-        return false;
-    }
-
-    static object ParseArg(string a, Type t)
-    {
-        if (t == typeof(string)) return a;
-        if (t == typeof(bool)) return a == "1" || a.ToLower() == "true";
-        if (t.IsEnum) return Enum.Parse(t, a);
-        if (typeof(UnityEngine.Object).IsAssignableFrom(t)) { var g = Find(a, true); return t == typeof(GameObject) ? (object)g : g?.GetComponent(t); }
-        return Convert.ChangeType(a, t, CultureInfo.InvariantCulture);
+        var b = g?.GetComponent<Button>();
+        var cover = Engine.AllObjects().Select(o => o.GetComponent<Cover>()).FirstOrDefault(c => c != null && c.gameObject.activeInHierarchy && c.over.Contains(g));
+        if (b == null) Say(g == null ? "no active object " + obj : obj + " has no button");
+        else if (cover != null) Say(obj + " is under " + cover.name);
+        else b.Press();
     }
 
     static Vector3 ToScreen(float x, float y) => Camera.main != null ? Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)) : new Vector3(x, y, 0);
@@ -128,7 +103,7 @@ public static class Host
     public static bool Run(string line)
     {
         try { return Do(line); }
-        catch (Exception ex) when (ex is IndexOutOfRangeException || ex is FormatException || ex is NullReferenceException || ex is ArgumentException)
+        catch (Exception ex)
         {
             Say("cannot run \"" + line.Trim() + "\": " + ex.Message);
             return false;
@@ -143,7 +118,14 @@ public static class Host
         float F(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
         switch (w[0])
         {
-            case "press": Press(w[1], w.Length > 2 ? w[2] : null, w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); Frames(1); break;
+            case "press": if (w.Length != 2) throw new FormatException("press takes one object"); Press(w[1]); Frames(1); break;
+            case "type": // type FIELD [TEXT]: the player types into a text field and ends the edit
+                {
+                    var f = Need(w[1]).GetComponent<InputField>();
+                    f.text = string.Join(" ", w.Skip(2));
+                    f.onEndEdit.Invoke(f.text); Frames(1); break;
+                }
+            case "slide": Need(w[1]).GetComponent<Slider>().value = F(2); Frames(1); break;
             case "swipe": Swipe(F(1), F(2), F(3), F(4)); break;
             case "pinch": // pinch x y ax ay bx by: one finger held at x y, a second lands at ax ay and moves to bx by
                 {
@@ -168,7 +150,7 @@ public static class Host
                     foreach (var h in g.GetComponents<UnityEngine.EventSystems.IEndDragHandler>()) h.OnEndDrag(e);
                     Frames(1); break;
                 }
-            case "back": Key(KeyCode.Escape); break;
+            case "back": if (DialogManager.Pending != null) { DialogManager.Answer(false); Frames(1); } else Key(KeyCode.Escape); break; // an open dialog takes the key
             case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
             case "pause": Engine.Broadcast("OnApplicationFocus", false); Engine.Broadcast("OnApplicationPause", true); Frames(1); break;
             case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Broadcast("OnApplicationFocus", true); Frames(1); break;

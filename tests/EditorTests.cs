@@ -22,10 +22,8 @@ public class EditorTests
     static void BuildAndSave()
     {
         Open();
-        Run("press Slot1", "wait 2s", "press CatButton_Rods", "press Add_Rod", "swipe 0 0 5 3", "pinch 5 3 15 3 5 17", "press WeightUI WeightManager.ChangeWeight 3", "press LayerBack",
-            "press CatButton_Balls", "press Add_Ball_B", "press Remain3");
-        Host.Find("TitleInput").GetComponent<UnityEngine.UI.InputField>().onEndEdit.Invoke("Bridge");
-        Run("back", "press SaveNew", "wait 2s");
+        Run("press Slot1", "wait 2s", "press CatButton_Rods", "press Add_Rod", "swipe 0 0 5 3", "pinch 5 3 15 3 5 17", "slide WeightSlider 3", "press LayerBack",
+            "press CatButton_Balls", "press Add_Ball_B", "press Remain3", "type TitleInput Bridge", "back", "press SaveNew", "wait 2s");
     }
 
     [Fact]
@@ -126,5 +124,18 @@ public class EditorTests
         Assert.Equal(4L, s["count_Played"]);
         Assert.Equal(2L, s["count_Completed"]);
         Assert.Equal(0.5, s["percent_Completed"]);
+    }
+
+    [Fact]
+    public void RetryInPlayRebuildsTheStageWithItsCuts()
+    {
+        Open();
+        Stage("Ann", true);
+        Run("press NewStages", "press Slot1", "wait 2s", "press ActivatePanel", "swipe 0 -2 0 -8", "wait 1s");
+        Assert.Equal("1", Host.Find("RemainCut").GetComponent<UnityEngine.UI.Text>().text);
+        Run("press Retry", "wait 1s");
+        Assert.Equal("Editor", Host.ActiveScene);
+        Assert.Equal("2", Host.Find("RemainCut", true).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.True(Host.Find("ActivatePanel").activeSelf);
     }
 }

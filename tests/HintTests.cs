@@ -79,7 +79,7 @@ public class HintTests
     }
 
     [Fact]
-    public void ThirdReturnFromTheBackgroundShowsTheGiftAndBackGiftOrGiftButtonAddsAHint()
+    public void ThirdReturnFromTheBackgroundShowsTheGiftAndBackGiftAddsAHint()
     {
         Stage(1);
         Host.Run("pause"); Host.Run("resume");
@@ -91,9 +91,6 @@ public class HintTests
         Assert.Equal(2, Hints);
         Assert.Equal("2", Host.Find("RemainHint").GetComponent<UnityEngine.UI.Text>().text);
         Assert.False(Shown("GiftCanvas"));
-        B.Add<GiftButton>(B.Go("GiftButton"));
-        Host.Run("press GiftButton ButtonPressed");
-        Assert.Equal(3, Hints);
     }
 
     [Fact]

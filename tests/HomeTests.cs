@@ -1,4 +1,5 @@
 // The start scene's way Home, Home's stage grid, the one-stage unlock offer and the upside-down world (issue 3).
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,17 @@ public class HomeTests
         Assert.Equal("Home", Host.ActiveScene);
         Assert.False(Shown("Stages/2/Lock"));
         Assert.True(Shown("Stages/3/Lock"));
+    }
+
+    [Fact]
+    public void EditorButtonIsUnderItsLockUntilTenClears()
+    {
+        Home();
+        Host.Run("press EditorButton"); Host.Seconds(1);
+        Assert.Equal("Home", Host.ActiveScene);
+        Home(Enumerable.Range(1, 10).Select(i => "status" + i + " 2").ToArray());
+        Host.Run("press EditorButton"); Host.Seconds(2);
+        Assert.Equal("UserStage", Host.ActiveScene);
     }
 
     [Fact]

@@ -43,8 +43,8 @@ public class SettingsTests
         var gift = Host.Find("GiftCanvas", true); gift.SetActive(true);
         Host.Run("back");
         Assert.False(gift.activeSelf); Assert.Null(DialogManager.Pending);
-        Host.Run("back"); Host.Run("answer no");
-        Assert.False(Application.HasQuit);
+        Host.Run("back"); Host.Run("back"); // the dialog takes the key as "no"
+        Assert.Null(DialogManager.Pending); Assert.False(Application.HasQuit);
         Host.Run("back");
         Assert.Equal("Are you sure to exit the App?", DialogManager.PendingMessage);
         Host.Run("answer yes");

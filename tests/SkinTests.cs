@@ -45,6 +45,8 @@ public class SkinTests
         Assert.Equal("0/3 levels", Text("UnlockText"));
         Assert.True(Host.Find("Locked").activeSelf);
         Assert.True(Host.Find("Check").activeSelf);
+        Host.Run("press Choose"); // under the lock panel
+        Assert.False(PlayerPrefs.HasKey("index_SelectedBall")); Assert.False(PlayerPrefs.HasKey("status_ball2"));
     }
 
     [Fact]

@@ -46,7 +46,7 @@ public class UserStageTests
 
     static string[] Press(params string[] buttons)
     {
-        foreach (var b in buttons) Host.Run("press " + b);
+        foreach (var b in buttons) Host.Run(b.Contains(' ') ? b : "press " + b);
         return Shown();
     }
 
@@ -124,8 +124,9 @@ public class UserStageTests
     public void SearchByIdAuthorAndClearRateBand()
     {
         var s = Seed();
-        Assert.Equal(new[] { s[0] }, Press("Search", "UserStageManager InputSearchID " + s[0], "SearchByID"));
-        Assert.Equal(new[] { s[1], s[0] }, Press("UserStageManager InputSearchName Ann", "SearchByName"));
+        Assert.Equal(new[] { s[0] }, Press("Search", "type SearchIDField " + s[0], "SearchByID"));
+        Assert.Equal(new[] { s[1], s[0] }, Press("type SearchNameField Ann", "SearchByName"));
+        Assert.Empty(Press("type SearchNameField", "SearchByName"));
         Assert.Equal(new[] { s[0] }, Press("SAll", "Level2", "SByPlays", "SearchByRank"));
         Assert.Equal(new[] { s[2] }, Press("SDay", "Level5", "SearchByRank"));
     }
@@ -134,10 +135,9 @@ public class UserStageTests
     public void NameChangeIsSavedAndEmptyIsNoName()
     {
         Open();
-        var field = Host.Find("MyName").GetComponent<InputField>();
-        field.onEndEdit.Invoke("Zed");
+        Host.Run("type MyName Zed");
         Assert.Equal("Zed", Get("user", NCMBUser.CurrentUser.ObjectId)["shareName"]);
-        field.onEndEdit.Invoke("");
+        Host.Run("type MyName");
         Assert.Equal("No Name", Get("user", NCMBUser.CurrentUser.ObjectId)["shareName"]);
         Assert.Equal("No Name", Host.Find("MyName/Placeholder").GetComponent<Text>().text);
     }

@@ -57,6 +57,7 @@ public static class HomeScene
         var lockButtom = B.UI("LockUI_Buttom", rowButtom, active: false);
         var toEditor = B.Add<SceneChanger>(B.Button("EditorButton", worlds.transform).gameObject); toEditor.GetComponent<Button>().onClick.AddListener(() => toEditor.LoadScene("UserStage"));
         var locker = B.UI("EditorLocker", worlds.transform);
+        B.Add<Cover>(locker, new { over = new[] { toEditor.gameObject } });
         var editorLocker = B.Add<EditorLocker>(locker, new { requiredText = B.Text("Required", locker.transform) });
         var unlockTop = B.Button("UnlockButton_Top", lockTop.transform, active: false);
         var unlockButtom = B.Button("UnlockButton_Buttom", lockButtom.transform, active: false);

@@ -115,12 +115,12 @@ public static class Prefabs
         var quit = B.Button("Quit", t, bs.Home);
         var share = B.Button("Share", t);
         share.onClick.AddListener(B.Add<SocialConnector.SocialC>(share.gameObject, new { toplast = new Texture2D(1242, 2208) })._share);
-        var retry = B.Button("Retry", t);
-        B.Image("Icon", retry.transform);
-        OnClick(retry, bs, "ResettWithRotate", retry.gameObject);
+        var retry = B.Button("Retry", t, bs.Reset);
         var next = B.Button("Next", t);
         next.onClick.AddListener(B.Add<NextButton>(next.gameObject).NextPressed);
-        var restart = B.Button("Restart", t, bs.Reset, active: false);
+        var restart = B.Button("Restart", t, active: false);
+        B.Image("Icon", restart.transform);
+        OnClick(restart, bs, "ResettWithRotate", restart.gameObject);
         var hint = B.Button("Hint", t, bs.Hint);
         var hm = B.Add<HintManager>(hint.gameObject);
         var remainHint = B.Text("RemainHint", hint.transform, "1");
@@ -156,7 +156,7 @@ public static class Prefabs
         B.Set(unlocker, "checkImage", B.Image("Check", locked.transform).gameObject);
         B.Set(unlocker, "timeImage", B.Image("Time", locked.transform).gameObject);
         B.Set(unlocker, "shareImage", B.Button("ShareIcon", locked.transform, share.GetComponent<SocialConnector.SocialC>()._shareForTitle).gameObject);
-        B.Button("Choose", skinMenu.transform, scm.ChangeSkin_Ball);
+        B.Add<Cover>(locked, new { over = new[] { B.Button("Choose", skinMenu.transform, scm.ChangeSkin_Ball).gameObject } });
         B.Button("Close", skinMenu.transform, bs.SkinMenuClose);
         var atlas = new SpriteAtlas();
         for (int i = 1; i < 20; i++) atlas.sprites.Add(Sprite.Blank("ball_" + i));
