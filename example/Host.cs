@@ -22,6 +22,7 @@ public static class Host
         Engine.Output = line => { Log.Add(line); echo?.WriteLine(line); };
         Application.persistentDataPath = dataDir;
         Directory.CreateDirectory(dataDir); // the player makes the app's data folder before the game runs
+        NCMB.NCMBStore.Open(Path.Combine(dataDir, "NCMB.json")); // the backend's records, which outlive the app
         Engine.Reset();
         Log.Clear();
         Application.platform = RuntimePlatform.Android;

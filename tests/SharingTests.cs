@@ -107,7 +107,6 @@ public class SharingTests
     [Fact]
     public void EditedStageShareNamesTheStageIdOnlyWhenReleased()
     {
-        NCMB.NCMBStore.Clear();
         Game.New();
         SceneManager.LoadScene("UserStage"); Host.Frames(5);
         var usm = SingletonMonoBehaviourWithDestroy<UserStageManager>.Instance;

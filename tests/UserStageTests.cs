@@ -9,10 +9,9 @@ using Xunit;
 
 public class UserStageTests
 {
-    /// <summary>A new game, then the UserStage scene (as Home's editor button loads it) once its list is in.</summary>
-    public static void Open(bool clear = true)
+    /// <summary>A new game (a new data folder, so an empty backend), then the UserStage scene (as Home's editor button loads it) once its list is in.</summary>
+    internal static void Open()
     {
-        if (clear) NCMBStore.Clear();
         Game.New();
         SceneManager.LoadScene("UserStage");
         Host.Seconds(2);

@@ -1,16 +1,21 @@
-// Stand-in for the NCMB (Nifty Cloud mobile backend) Unity SDK: in-memory backend, not the real service.
+// Stand-in for the NCMB (Nifty Cloud mobile backend) Unity SDK: a small local backend whose records
+// are kept in a file the host names, not the real service.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Text.Json;
 
 namespace NCMB
 {
     /// <summary>
-    /// The one shared in-memory backend: class name to stored records. Values are kept as a JSON
+    /// The one shared backend: class name to stored records. Values are kept as a JSON
     /// service gives them back: whole numbers as long, others as double, lists as ArrayList,
     /// maps as Dictionary&lt;string, object&gt;, dates as UTC DateTime.
-    /// Not part of the SDK; tests call Clear between cases.
+    /// Not part of the SDK; the host calls Open with the backend's file, which outlives the app:
+    /// the records (users with their passwords, objects) are read from it there and written to
+    /// it on every save. Dates are written as the service writes them, {"__type":"Date","iso":...}.
     /// </summary>
     public static class NCMBStore
     {
@@ -28,18 +33,65 @@ namespace NCMB
         static readonly Dictionary<string, List<Record>> classes = new Dictionary<string, List<Record>>();
         static Random random = new Random(1);
         static DateTime lastTime = DateTime.MinValue;
+        static string file;
 
         /// <summary>While true every request fails as an unreachable network would.</summary>
         public static bool Offline { get; set; }
 
-        /// <summary>Deletes every record, logs the current user out and sets Offline back to false.</summary>
-        public static void Clear()
+        /// <summary>
+        /// As at an app launch: no user is logged in, Offline is false, and the records are the
+        /// ones the file holds (none when it does not exist yet). Every save writes them back.
+        /// </summary>
+        public static void Open(string path)
         {
             classes.Clear();
             random = new Random(1);
             lastTime = DateTime.MinValue;
             Offline = false;
             NCMBUser.current = null;
+            file = path;
+            if (!File.Exists(path))
+            {
+                return;
+            }
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
+            {
+                foreach (KeyValuePair<string, object> c in (Dictionary<string, object>)FromFile(doc.RootElement))
+                {
+                    foreach (Dictionary<string, object> e in (ArrayList)c.Value)
+                    {
+                        Record r = new Record();
+                        r.ObjectId = (string)e["objectId"];
+                        r.CreateDate = (DateTime)e["createDate"];
+                        r.UpdateDate = (DateTime)e["updateDate"];
+                        r.Password = (string)e["password"];
+                        r.Fields = (Dictionary<string, object>)e["fields"];
+                        Class(c.Key).Add(r);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Writes every record to the file Open named.</summary>
+        internal static void Write()
+        {
+            Dictionary<string, object> all = new Dictionary<string, object>();
+            foreach (KeyValuePair<string, List<Record>> c in classes)
+            {
+                ArrayList list = new ArrayList();
+                foreach (Record r in c.Value)
+                {
+                    Dictionary<string, object> e = new Dictionary<string, object>();
+                    e["objectId"] = r.ObjectId;
+                    e["createDate"] = r.CreateDate;
+                    e["updateDate"] = r.UpdateDate;
+                    e["password"] = r.Password;
+                    e["fields"] = r.Fields;
+                    list.Add(e);
+                }
+                all[c.Key] = list;
+            }
+            File.WriteAllText(file, JsonSerializer.Serialize(ToFile(all)));
         }
 
         /// <summary>Number of records stored in a class.</summary>
@@ -200,6 +252,71 @@ namespace NCMB
                 return list;
             }
             return Convert.ToString(v, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A stored value with its dates tagged, as the file holds it.</summary>
+        static object ToFile(object v)
+        {
+            if (v is DateTime)
+            {
+                return new Dictionary<string, object> { { "__type", "Date" }, { "iso", ((DateTime)v).ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) } };
+            }
+            if (v is IDictionary)
+            {
+                Dictionary<string, object> map = new Dictionary<string, object>();
+                foreach (DictionaryEntry e in (IDictionary)v)
+                {
+                    map[(string)e.Key] = ToFile(e.Value);
+                }
+                return map;
+            }
+            if (v is ArrayList)
+            {
+                ArrayList list = new ArrayList();
+                foreach (object item in (ArrayList)v)
+                {
+                    list.Add(ToFile(item));
+                }
+                return list;
+            }
+            return v;
+        }
+
+        /// <summary>A value read from the file, of the types the store keeps.</summary>
+        static object FromFile(JsonElement e)
+        {
+            switch (e.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    JsonElement type;
+                    if (e.TryGetProperty("__type", out type) && type.ValueKind == JsonValueKind.String && type.GetString() == "Date")
+                    {
+                        return DateTime.Parse(e.GetProperty("iso").GetString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+                    }
+                    Dictionary<string, object> map = new Dictionary<string, object>();
+                    foreach (JsonProperty p in e.EnumerateObject())
+                    {
+                        map[p.Name] = FromFile(p.Value);
+                    }
+                    return map;
+                case JsonValueKind.Array:
+                    ArrayList list = new ArrayList();
+                    foreach (JsonElement item in e.EnumerateArray())
+                    {
+                        list.Add(FromFile(item));
+                    }
+                    return list;
+                case JsonValueKind.Number:
+                    long l;
+                    return e.TryGetInt64(out l) ? (object)l : e.GetDouble();
+                case JsonValueKind.String:
+                    return e.GetString();
+                case JsonValueKind.True:
+                case JsonValueKind.False:
+                    return e.GetBoolean();
+                default:
+                    return null;
+            }
         }
 
         static object Number(double d)

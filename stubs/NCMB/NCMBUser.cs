@@ -1,4 +1,5 @@
-// Stand-in for the NCMB (Nifty Cloud mobile backend) Unity SDK: in-memory backend, not the real service.
+// Stand-in for the NCMB (Nifty Cloud mobile backend) Unity SDK: a small local backend whose records
+// are kept in a file the host names, not the real service.
 using System.Collections.Generic;
 
 namespace NCMB
