@@ -23,6 +23,8 @@ public static class Host
         Application.persistentDataPath = dataDir;
         Directory.CreateDirectory(dataDir); // the player makes the app's data folder before the game runs
         NCMB.NCMBStore.Open(Path.Combine(dataDir, "NCMB.json")); // the backend's records, which outlive the app
+        UnityEngine.Purchasing.UnityPurchasing.Listing = new Dictionary<string, string> { ["5hints"] = "$0.99", ["25hints"] = "$3.99", ["50hints"] = "$6.99",
+            ["infinitehints"] = "$19.99", ["removeads"] = "$2.99", ["slds_unlock_all"] = "$9.99" }; // the store console's products
         Engine.Reset();
         Log.Clear();
         Application.platform = RuntimePlatform.Android;

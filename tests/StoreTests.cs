@@ -33,8 +33,8 @@ public class StoreTests
     public void OpeningFillsThePricesAndBuyingEndsUnpaid()
     {
         OpenStore();
-        foreach (var p in new[] { "Price5", "Price25", "Price50", "PriceInfinity", "PriceRemoveAds", "PriceUnlock" })
-            Assert.Equal(UnityPurchasing.PriceText, Host.Find(p).GetComponent<UnityEngine.UI.Text>().text);
+        foreach (var (p, id) in new[] { ("Price5", "5hints"), ("Price25", "25hints"), ("Price50", "50hints"), ("PriceInfinity", "infinitehints"), ("PriceRemoveAds", "removeads"), ("PriceUnlock", "slds_unlock_all") })
+            Assert.Equal(UnityPurchasing.Listing[id], Host.Find(p).GetComponent<UnityEngine.UI.Text>().text);
         foreach (var b in new[] { "Buy5", "Buy25", "Buy50", "BuyInfinity", "BuyRemoveAds", "BuyUnlock" }) Host.Run("press " + b);
         Assert.Equal(6, Host.Log.Count(l => l.Contains("OnPurchaseFailed")));
         Assert.Equal(1, Hints);

@@ -1,7 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): billing answers unpaid.
-// Initialize builds the product collection and answers OnInitialized at once (every product
-// available, one generic price text). Every purchase ends in OnPurchaseFailed(PaymentDeclined);
-// restore finds nothing. No setting, key or environment turns a purchase into a paid one.
+// Initialize builds the product collection and answers OnInitialized at once: each product has its
+// price from the listing the host sets, and one not listed is unavailable. Every purchase ends in
+// OnPurchaseFailed(PaymentDeclined); restore finds nothing. No setting, key or environment turns a purchase into a paid one.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -10,8 +10,11 @@ namespace UnityEngine.Purchasing
 {
     public static class UnityPurchasing
     {
-        /// <summary>The price text every product shows. It is not a real price.</summary>
-        public const string PriceText = "$0.99";
+        /// <summary>
+        /// The store's listing, as its console holds it: product id to localized price text, set by
+        /// the host. A product the game adds that is not listed is unavailable, with no price.
+        /// </summary>
+        public static Dictionary<string, string> Listing = new Dictionary<string, string>();
 
         static readonly ConditionalWeakTable<IStoreListener, StandInStoreController> controllers =
             new ConditionalWeakTable<IStoreListener, StandInStoreController>();
@@ -27,7 +30,7 @@ namespace UnityEngine.Purchasing
             }
             var products = new List<Product>();
             foreach (var d in builder.Products)
-                products.Add(new Product(d, new ProductMetadata(PriceText), true));
+                products.Add(new Product(d, new ProductMetadata(Listing.TryGetValue(d.id, out var price) ? price : ""), price != null));
             var controller = new StandInStoreController(listener, new ProductCollection(products));
             controllers.AddOrUpdate(listener, controller);
             listener.OnInitialized(controller, new StandInExtensionProvider());
