@@ -12,8 +12,7 @@ public static class AppLovin
 {
     /// <summary>Host/test switch: while true nothing is ready and every load fails.</summary>
     public static bool NothingReady;
-    public static float LoadDelay = 0.5f;
-    public static float ShowDelay = 1f;
+    const float LoadDelay = 0.5f, ShowDelay = 1f;
 
     public static bool IsInitialized { get; private set; }
     public static string ListenerName { get; private set; }

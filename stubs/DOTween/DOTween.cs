@@ -83,11 +83,11 @@ namespace DG.Tweening
             new Core<Vector3>(t, () => t.localScale, v => t.localScale = v, endValue, duration, Lerp.V3);
 
         /// <summary>Tweens the world Euler angles: Fast takes the short way round on each axis,
-        /// FastBeyond360 goes to the given angles as written, the AxisAdd modes add them.</summary>
+        /// FastBeyond360 goes to the given angles as written.</summary>
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
             new Core<Vector3>(t, () => t.eulerAngles, v => t.rotation = Quaternion.Euler(v), endValue, duration, Lerp.V3)
             {
-                fixEnd = (s, e) => mode == RotateMode.FastBeyond360 ? e : mode != RotateMode.Fast ? s + e
+                fixEnd = (s, e) => mode == RotateMode.FastBeyond360 ? e
                     : new Vector3(s.x + Lerp.DeltaAngle(s.x, e.x), s.y + Lerp.DeltaAngle(s.y, e.y), s.z + Lerp.DeltaAngle(s.z, e.z))
             };
     }

@@ -11,15 +11,10 @@ namespace DG.Tweening
     public delegate void DOSetter<in T>(T value);
 
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    // Unset and Linear, then In/Out/InOut of each family (the order Easing relies on).
-    public enum Ease
-    {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
-    }
+    public enum RotateMode { Fast, FastBeyond360 }
+    // Unset and Linear, then In/Out/InOut of each family from Sine on, keeping DOTween's values (the
+    // order Easing relies on); only the eases the game names, and the default, are here.
+    public enum Ease { Unset, Linear, OutQuad = 6, InOutQuint = 16 }
 
     public abstract class Tween
     {
@@ -172,28 +167,8 @@ namespace DG.Tweening
             return t < 0.5f ? In(family, 2 * t) / 2 : 1 - In(family, 2 - 2 * t) / 2;
         }
 
-        static float In(int family, float t)
-        {
-            switch (family)
-            {
-                case 0: return 1 - Mathf.Cos(t * Mathf.PI / 2);                       // Sine
-                case 1: case 2: case 3: case 4: return Mathf.Pow(t, family + 1);       // Quad..Quint
-                case 5: return t <= 0 ? 0 : Mathf.Pow(2, 10 * (t - 1));               // Expo
-                case 6: return 1 - Mathf.Sqrt(Math.Max(0, 1 - t * t));                 // Circ
-                case 7: return t <= 0 || t >= 1 ? t : -Mathf.Pow(2, 10 * (t - 1)) * Mathf.Sin((t - 1.075f) * 2 * Mathf.PI / 0.3f); // Elastic
-                case 8: return t * t * (2.70158f * t - 1.70158f);                      // Back
-                default: return 1 - OutBounce(1 - t);                                  // Bounce
-            }
-        }
-
-        static float OutBounce(float t)
-        {
-            const float k = 7.5625f, d = 2.75f;
-            if (t < 1 / d) return k * t * t;
-            if (t < 2 / d) { t -= 1.5f / d; return k * t * t + 0.75f; }
-            if (t < 2.5f / d) { t -= 2.25f / d; return k * t * t + 0.9375f; }
-            t -= 2.625f / d; return k * t * t + 0.984375f;
-        }
+        // Quad (family 1) to Quint (4): t to the power family + 1.
+        static float In(int family, float t) => Mathf.Pow(t, family + 1);
     }
 
     /// <summary>The chained settings (SetEase, SetUpdate, SetLoops, OnComplete).</summary>

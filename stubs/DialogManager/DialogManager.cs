@@ -13,16 +13,15 @@ public class DialogManager
     public static string PendingMessage { get; private set; }
     public static string YesLabel { get; private set; } = "Yes";
     public static string NoLabel { get; private set; } = "No";
-    public static string CloseLabel { get; private set; } = "Close";
 
     static DialogManager()
     {
-        Engine.Resetting += () => { Pending = null; PendingMessage = null; YesLabel = "Yes"; NoLabel = "No"; CloseLabel = "Close"; };
+        Engine.Resetting += () => { Pending = null; PendingMessage = null; YesLabel = "Yes"; NoLabel = "No"; };
     }
 
     public void SetLabel(string decide, string cancel, string close)
     {
-        YesLabel = decide; NoLabel = cancel; CloseLabel = close;
+        YesLabel = decide; NoLabel = cancel;
     }
 
     public void ShowSelectDialog(string msg, Action<bool> del)

@@ -6,32 +6,26 @@ using UnityEngine;
 
 public static class Everyplay
 {
-    /// <summary>Host/test switch: whether the device supports Everyplay (default true).</summary>
-    public static bool Supported = true;
     /// <summary>Metadata set for the recording.</summary>
-    public static readonly Dictionary<string, object> Metadata = new Dictionary<string, object>();
+    static readonly Dictionary<string, object> Metadata = new Dictionary<string, object>();
     /// <summary>Each replay shown, as its metadata at that time.</summary>
     public static readonly List<string> Played = new List<string>();
-    public static bool HasRecording { get; private set; }
-    static bool recording;
+    static bool recording, hasRecording;
 
     static Everyplay()
     {
-        Engine.Resetting += () => { Supported = true; Metadata.Clear(); Played.Clear(); HasRecording = false; recording = false; };
+        Engine.Resetting += () => { Metadata.Clear(); Played.Clear(); hasRecording = false; recording = false; };
     }
 
-    public static bool IsSupported() => Supported;
+    /// <summary>The device always supports recording.</summary>
+    public static bool IsSupported() => true;
     public static bool IsRecording() => recording;
 
-    public static void StartRecording()
-    {
-        if (!Supported) return;
-        recording = true;
-    }
+    public static void StartRecording() { recording = true; }
 
     public static void StopRecording()
     {
-        if (recording) HasRecording = true;
+        if (recording) hasRecording = true;
         recording = false;
     }
 
@@ -39,8 +33,7 @@ public static class Everyplay
 
     public static void PlayLastRecording()
     {
-        if (!Supported) return;
-        if (!HasRecording) { Engine.Output("[device] Everyplay: no recording to play"); return; }
+        if (!hasRecording) { Engine.Output("[device] Everyplay: no recording to play"); return; }
         string meta = string.Join(", ", Metadata.Select(kv => kv.Key + "=" + kv.Value));
         Played.Add(meta);
         Engine.Output("[device] Everyplay plays last recording {" + meta + "}");

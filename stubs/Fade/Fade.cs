@@ -7,7 +7,7 @@ using UnityEngine;
 public class Fade : MonoBehaviour
 {
     /// <summary>0 = clear, 1 = fully covered.</summary>
-    [Range(0, 1)] public float alpha;
+    public float alpha;
 
     float from, to, duration, elapsed;
     bool fading;

@@ -14,10 +14,7 @@ public class MoPub : MoPubBase
     public static bool NothingReady;
     /// <summary>Host/test switch: whether the consent dialog is needed (default false).</summary>
     public static bool ShouldShowConsentDialog;
-    /// <summary>Host/test switch: what the player answers in the consent dialog.</summary>
-    public static Consent.Status ConsentAnswer = Consent.Status.Consented;
-    public static float LoadDelay = 0.5f;
-    public static float ShowDelay = 1f;
+    const float LoadDelay = 0.5f, ShowDelay = 1f;
 
     public static bool IsSdkInitialized { get; private set; }
     public static Consent.Status CurrentConsentStatus { get; private set; }
@@ -39,7 +36,7 @@ public class MoPub : MoPubBase
     static void Clear()
     {
         loading.Clear(); readyInterstitials.Clear(); readyRewarded.Clear(); banners.Clear();
-        NothingReady = false; ShouldShowConsentDialog = false; ConsentAnswer = Consent.Status.Consented;
+        NothingReady = false; ShouldShowConsentDialog = false;
         IsSdkInitialized = false; CurrentConsentStatus = Consent.Status.Unknown; IsConsentDialogReady = false;
     }
 
@@ -71,9 +68,9 @@ public class MoPub : MoPubBase
         Engine.After(ShowDelay, () =>
         {
             var old = CurrentConsentStatus;
-            CurrentConsentStatus = ConsentAnswer;
+            CurrentConsentStatus = Consent.Status.Consented; // the player consents
             ShouldShowConsentDialog = false;
-            Say("consent answered: " + ConsentAnswer);
+            Say("consent answered: " + CurrentConsentStatus);
             MoPubManager.ConsentStatusChanged(old, CurrentConsentStatus, CanCollectPersonalInfo);
         });
     }

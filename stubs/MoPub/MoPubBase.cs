@@ -3,7 +3,7 @@
 public class MoPubBase
 {
     /// <summary>Where a banner sits on the screen.</summary>
-    public enum AdPosition { TopCenter, BottomCenter }
+    public enum AdPosition { BottomCenter }
 
     public static class Consent
     {

@@ -7,7 +7,7 @@ public static class RuntimePermissionHelper
 {
     /// <summary>Every permission requested, oldest first.</summary>
     public static readonly List<string> Requests = new List<string>();
-    public static readonly HashSet<string> Granted = new HashSet<string>();
+    static readonly HashSet<string> Granted = new HashSet<string>();
 
     static RuntimePermissionHelper() { Engine.Resetting += () => { Requests.Clear(); Granted.Clear(); }; }
 

@@ -13,11 +13,7 @@ namespace Assets.SimpleAndroidNotifications
     public class ScheduledNotification
     {
         public int Id;
-        public TimeSpan Delay;
-        public string Title;
         public string Message;
-        public Color SmallIconColor;
-        public NotificationIcon SmallIcon;
     }
 
     public static class NotificationManager
@@ -30,7 +26,7 @@ namespace Assets.SimpleAndroidNotifications
 
         public static int Send(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon = NotificationIcon.Bell)
         {
-            var n = new ScheduledNotification { Id = nextId++, Delay = delay, Title = title, Message = message, SmallIconColor = smallIconColor, SmallIcon = smallIcon };
+            var n = new ScheduledNotification { Id = nextId++, Message = message };
             Scheduled.Add(n);
             Engine.Output("[device] notification in " + delay.TotalDays + " days: \"" + title + "\" \"" + message + "\"");
             return n.Id;

@@ -13,9 +13,6 @@ public interface ISliceableSprite
 
 public class SpriteSlicer2DSliceInfo
 {
-    public GameObject SlicedObject;
-    public Vector3 SliceEnterWorldPosition;
-    public Vector3 SliceExitWorldPosition;
     public List<GameObject> ChildObjects = new List<GameObject>();
 }
 
@@ -38,12 +35,7 @@ public static class SpriteSlicer2D
             // The cut runs across the box's long side: split there at the cut's middle.
             bool alongX = box.size.x >= box.size.y;
             float at = alongX ? (enter.x + exit.x) / 2 : (enter.y + exit.y) / 2;
-            var info = new SpriteSlicer2DSliceInfo
-            {
-                SlicedObject = box.gameObject,
-                SliceEnterWorldPosition = t.TransformPoint(enter + box.offset),
-                SliceExitWorldPosition = t.TransformPoint(exit + box.offset),
-            };
+            var info = new SpriteSlicer2DSliceInfo();
             float lo = alongX ? -half.x : -half.y, hi = -lo;
             foreach (var (from, to) in new[] { (lo, at), (at, hi) })
             {

@@ -19,13 +19,11 @@ namespace UnityEngine.Purchasing
     {
         readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
-        ConfigurationBuilder(StandardPurchasingModule module) { Module = module; }
-
-        public StandardPurchasingModule Module { get; }
+        ConfigurationBuilder() { }
 
         public static ConfigurationBuilder Instance(StandardPurchasingModule module)
         {
-            return new ConfigurationBuilder(module);
+            return new ConfigurationBuilder();
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
@@ -33,7 +31,7 @@ namespace UnityEngine.Purchasing
             if (string.IsNullOrEmpty(id)) throw new System.ArgumentException("A product needs an id.", nameof(id));
             foreach (var p in products)
                 if (p.id == id) return this;
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
 

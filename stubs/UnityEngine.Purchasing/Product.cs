@@ -7,24 +7,20 @@ namespace UnityEngine.Purchasing
     public enum ProductType
     {
         Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
+    /// <summary>A product as the game added it; its store-specific id is the same id.</summary>
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) : this(id, id, type) { }
-
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.storeSpecificId = storeSpecificId;
-            this.type = type;
+            storeSpecificId = id;
         }
 
         public string id { get; }
         public string storeSpecificId { get; }
-        public ProductType type { get; }
     }
 
     public class ProductMetadata

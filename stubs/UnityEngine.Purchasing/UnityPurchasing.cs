@@ -1,7 +1,8 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): billing answers unpaid.
 // Initialize builds the product collection and answers OnInitialized at once: each product has its
 // price from the listing the host sets, and one not listed is unavailable. Every purchase ends in
-// OnPurchaseFailed(PaymentDeclined); restore finds nothing. No setting, key or environment turns a purchase into a paid one.
+// OnPurchaseFailed (PaymentDeclined, or ProductUnavailable for an unlisted product); restore finds
+// nothing. No setting, key or environment turns a purchase into a paid one.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -57,21 +58,8 @@ namespace UnityEngine.Purchasing
         public void InitiatePurchase(Product product)
         {
             if (product == null) return; // nothing to buy, nothing to answer
-            InitiatePurchase(product.definition.id);
-        }
-
-        public void InitiatePurchase(string productId)
-        {
-            var product = products.WithID(productId);
-            if (product == null)
-            {
-                var unknown = new Product(new ProductDefinition(productId, ProductType.Consumable),
-                                          new ProductMetadata(""), false);
-                Listener.OnPurchaseFailed(unknown, PurchaseFailureReason.ProductUnavailable);
-                return;
-            }
-            // Billing answers unpaid: always declined.
-            Listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+            // Billing answers unpaid: a listed product is always declined.
+            Listener.OnPurchaseFailed(product, product.availableToPurchase ? PurchaseFailureReason.PaymentDeclined : PurchaseFailureReason.ProductUnavailable);
         }
     }
 

@@ -35,8 +35,6 @@ namespace UnityEngine
         public static event Action Resetting;
         /// <summary>The host answers whatever the device would show (dialogs, share sheets).</summary>
         public static Action<string> Output = s => Console.WriteLine(s);
-        /// <summary>Exceptions thrown by game code during messages, logged as Unity logs them.</summary>
-        public static readonly List<Exception> Exceptions = new List<Exception>();
 
         internal static Scene SceneForNewObjects => buildingAsset ? default : loadingNow ? loadingScene : activeScene;
 
@@ -68,7 +66,7 @@ namespace UnityEngine
             foreach (var g in objects.ToList()) if (!g.isAsset) DestroyNow(g);
             objects.Clear(); coroutines.Clear(); pendingDestroy.Clear(); delayed.Clear();
             scenes.Clear(); assetBuilders.Clear(); assets.Clear(); asyncLoads.Clear();
-            pendingLoad = null; activeScene = new Scene(-1, "", -1); Exceptions.Clear();
+            pendingLoad = null; activeScene = new Scene(-1, "", -1);
             Resetting?.Invoke();
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
             Application.quitRequested = false;
@@ -211,7 +209,7 @@ namespace UnityEngine
             map[src] = dst;
             var st = src.transform; var dt = dst.transform;
             dt.localPosition = st.localPosition; dt.localRotation = st.localRotation; dt.localScale = st.localScale;
-            if (st is RectTransform sr && dt is RectTransform dr) { dr.sizeDelta = sr.sizeDelta; dr.anchorMin = sr.anchorMin; dr.anchorMax = sr.anchorMax; dr.pivot = sr.pivot; }
+            if (st is RectTransform sr && dt is RectTransform dr) { dr.sizeDelta = sr.sizeDelta; }
             map[st] = dt;
             foreach (var c in src.components.Skip(1))
             {
@@ -368,12 +366,8 @@ namespace UnityEngine
             try { return Convert.ChangeType(v, t, System.Globalization.CultureInfo.InvariantCulture); } catch { return v; }
         }
 
-        /// <summary>Records and logs an exception thrown by game code, as the engine logs it.</summary>
-        public static void LogException(Exception ex)
-        {
-            Exceptions.Add(ex);
-            Debug.LogException(ex);
-        }
+        /// <summary>Logs an exception thrown by game code, as the engine logs it.</summary>
+        public static void LogException(Exception ex) => Debug.LogException(ex);
 
         static void RunStarts()
         {
@@ -468,7 +462,6 @@ namespace UnityEngine
             foreach (var g in objects.Where(o => o.sceneRef.handle == loadingScene.handle && !o.destroyed).ToList())
                 foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
                     if (g.activeInHierarchy) Awaken(mb);
-            SceneManager.RaiseLoaded(loadingScene);
         }
     }
 

@@ -6,16 +6,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
     public class Rigidbody2D : Component
     {
-        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        public bool isKinematic;
         public float mass = 1f;
-        public Vector2 velocity;
         public float angularVelocity;
-        public void AddForce(Vector2 f) { if (!isKinematic) velocity += f / mass; }
+        /// <summary>Moves nothing: no physics is simulated.</summary>
+        public void AddForce(Vector2 f) { }
         public void AddTorque(float t) { if (!isKinematic) angularVelocity += t / mass; }
     }
 

@@ -50,9 +50,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] points = new Vector3[2];
-        public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
-        public void SetPosition(int i, Vector3 p) { if (i >= points.Length) positionCount = i + 1; points[i] = p; }
+        /// <summary>Draws nothing.</summary>
+        public void SetPosition(int i, Vector3 p) { }
     }
 
     public class Shader : Object { }
@@ -60,16 +59,13 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public Shader shader;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Material(Shader s) { shader = s; }
+        public Color color = Color.white;
+        public Material(Shader s) { }
         public void SetFloat(string n, float v) => props[n] = v;
         public float GetFloat(string n) => props.TryGetValue(n, out var v) && v is float f ? f : 0f;
-        public void SetColor(string n, Color c) => props[n] = c;
-        public Color GetColor(string n) => props.TryGetValue(n, out var v) && v is Color c ? c : Color.white;
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture : Object
     {
@@ -79,9 +75,8 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public TextureFormat format;
-        public Texture2D(int w, int h) { width = w; height = h; format = TextureFormat.RGBA32; }
-        public Texture2D(int w, int h, TextureFormat f, bool mip) { width = w; height = h; format = f; }
+        public Texture2D(int w, int h) { width = w; height = h; }
+        public Texture2D(int w, int h, TextureFormat f, bool mip) { width = w; height = h; }
         public void ReadPixels(Rect r, int x, int y, bool mip = false) { }
         public void Apply() { }
         public void SetPixel(int x, int y, Color c) { }
@@ -93,10 +88,9 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
-        public static Sprite Create(Texture2D t, Rect r, Vector2 pivot, float ppu = 100f) => new Sprite { texture = t, rect = r, pivot = pivot, pixelsPerUnit = ppu, name = t?.name ?? "" };
+        public Bounds bounds => new Bounds(new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+        public static Sprite Create(Texture2D t, Rect r, Vector2 pivot, float ppu = 100f) => new Sprite { texture = t, rect = r, pixelsPerUnit = ppu, name = t?.name ?? "" };
         /// <summary>A blank placeholder sprite (the host's stand-in for art).</summary>
         public static Sprite Blank(string name, int w = 100, int h = 100) { var s = Create(new Texture2D(w, h), new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
     }

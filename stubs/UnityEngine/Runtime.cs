@@ -27,8 +27,8 @@ namespace UnityEngine
         internal static void Reset() { timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; frameCount = 0; }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, E = 101, Q = 113, S = 115, W = 119, Z = 122, X = 120, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftShift = 304, Mouse0 = 323 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape = 27 }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
@@ -42,7 +42,6 @@ namespace UnityEngine
     {
         static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
         static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly List<(KeyCode key, bool press)> queuedKeys = new List<(KeyCode, bool)>();
         static readonly List<(int button, bool press)> queuedButtons = new List<(int, bool)>();
         public static Vector3 mousePosition;
@@ -56,12 +55,12 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) => keysHeld.Contains(k);
         public static bool GetKey(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKey(k);
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
-        public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
+        /// <summary>Always 0: the host moves no axis.</summary>
+        public static float GetAxis(string name) => 0f;
 
         // host side
         public static void SetMouseButton(int b, bool pressed) => queuedButtons.Add((b, pressed));
         public static void SetKey(KeyCode k, bool pressed) => queuedKeys.Add((k, pressed));
-        public static void SetAxis(string name, float v) => axes[name] = v;
 
         internal static void BeginFrame()
         {
@@ -88,7 +87,7 @@ namespace UnityEngine
         {
             EndFrame();
             for (int i = 0; i < 3; i++) held[i] = false;
-            keysHeld.Clear(); axes.Clear(); touches.Clear(); queuedKeys.Clear(); queuedButtons.Clear();
+            keysHeld.Clear(); touches.Clear(); queuedKeys.Clear(); queuedButtons.Clear();
             mousePosition = Vector3.zero;
         }
     }
@@ -138,7 +137,8 @@ namespace UnityEngine
         public static IEnumerable<string> Dump() => Values.OrderBy(k => k.Key.Substring(2)).Select(kv => kv.Key.Substring(2) + "=" + kv.Value);
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
+    // Every language: the device may report any of them, and the game falls back for those it does not name.
     public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
@@ -200,7 +200,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
     [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute(int lines = 3) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 
@@ -218,13 +217,9 @@ namespace UnityEngine.SceneManagement
         public override string ToString() => name;
     }
 
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
         public static int sceneCountInBuildSettings => Engine.scenes.Count;
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        internal static void RaiseLoaded(Scene s) => sceneLoaded?.Invoke(s, LoadSceneMode.Single);
         public static Scene GetActiveScene() => Engine.activeScene;
 
         public static void LoadScene(string name) => LoadScene(Index(name));
@@ -256,7 +251,6 @@ namespace UnityEngine
         public bool allowSceneActivation = true;
         public bool isDone { get; private set; }
         public float progress { get; private set; }
-        public event Action<AsyncOperation> completed;
         internal AsyncOperation(int index) { sceneIndex = index; }
         internal void Tick()
         {
@@ -273,7 +267,6 @@ namespace UnityEngine
         {
             Engine.asyncLoads.Remove(this);
             progress = 1f; isDone = true;
-            completed?.Invoke(this);
         }
     }
 }

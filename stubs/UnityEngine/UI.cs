@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceCamera = 1 }
 
     public class Canvas : Behaviour
     {
@@ -22,10 +22,9 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
         public Color32 color;
         public Vector2 uv0;
-        public static UIVertex simpleVert => new UIVertex { color = new Color32(255, 255, 255, 255), normal = Vector3.back };
+        public static UIVertex simpleVert => new UIVertex { color = new Color32(255, 255, 255, 255) };
     }
 }
 
@@ -165,24 +164,19 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public class SubmitEvent : UnityEvent<string> { }
-        public class OnChangeEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
         public Graphic placeholder;
         string t = "";
-        public string text { get => t; set { t = value ?? ""; onValueChanged.Invoke(t); } }
+        public string text { get => t; set => t = value ?? ""; }
     }
 
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content;
         public bool horizontal = true, vertical = true;
-        public Vector2 velocity;
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         Vector2 dragStartContent, dragStartPointer;
         public bool IsDragging { get; private set; }
-        public virtual void OnInitializePotentialDrag(PointerEventData e) { velocity = Vector2.zero; }
+        public virtual void OnInitializePotentialDrag(PointerEventData e) { }
         public virtual void OnBeginDrag(PointerEventData e) { IsDragging = true; dragStartPointer = e.position; dragStartContent = content ? content.anchoredPosition : Vector2.zero; }
         public virtual void OnDrag(PointerEventData e)
         {
@@ -191,9 +185,9 @@ namespace UnityEngine.UI
             if (!horizontal) d.x = 0;
             if (!vertical) d.y = 0;
             content.anchoredPosition = dragStartContent + d;
-            onValueChanged.Invoke(content.anchoredPosition);
         }
         public virtual void OnEndDrag(PointerEventData e) { IsDragging = false; }
-        public void StopMovement() { velocity = Vector2.zero; }
+        /// <summary>Nothing to stop: content moves only while dragged.</summary>
+        public void StopMovement() { }
     }
 }
