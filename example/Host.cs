@@ -22,6 +22,9 @@ public static class Host
         Engine.Output = line => { Log.Add(line); echo?.WriteLine(line); };
         Application.persistentDataPath = dataDir;
         Directory.CreateDirectory(dataDir); // the player makes the app's data folder before the game runs
+        NCMB.NCMBStore.Open(Path.Combine(dataDir, "NCMB.json")); // the backend's records, which outlive the app
+        UnityEngine.Purchasing.UnityPurchasing.Listing = new Dictionary<string, string> { ["5hints"] = "$0.99", ["25hints"] = "$3.99", ["50hints"] = "$6.99",
+            ["infinitehints"] = "$19.99", ["removeads"] = "$2.99", ["slds_unlock_all"] = "$9.99" }; // the store console's products
         Engine.Reset();
         Log.Clear();
         Application.platform = RuntimePlatform.Android;
@@ -151,7 +154,6 @@ public static class Host
                     Frames(1); break;
                 }
             case "back": if (DialogManager.Pending != null) { DialogManager.Answer(false); Frames(1); } else Key(KeyCode.Escape); break; // an open dialog takes the key
-            case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
             case "pause": Engine.Broadcast("OnApplicationFocus", false); Engine.Broadcast("OnApplicationPause", true); Frames(1); break;
             case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Broadcast("OnApplicationFocus", true); Frames(1); break;
             case "quit": Application.Quit(); break;
