@@ -1,9 +1,8 @@
-// Clearing a stage: the record, the clear ball and its animation, ads on clears, the last stage, the Cleared scene (issue 6).
+// Clearing a stage: the record, the clear ball and its animation, ads on clears, the last stage.
 using System.Linq;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ClearTests
@@ -90,28 +89,5 @@ public class ClearTests
         Host.Seconds(1.7f);
         Assert.Equal("Home", Host.ActiveScene);
         Assert.Null(Host.Find("Ball_Colorful", true));
-    }
-
-    [Fact]
-    public void ClearedSceneShowsTheStageAndTheClearCountAndClosesTheARManager()
-    {
-        Game.New(false);
-        foreach (var p in new[] { "preStageIndex 1_3", "status1 2", "status2_UpsideDown 2" }) Game.Pref(p);
-        B.Add<ARManager>(B.Go("ARManager")); // kept across loads until a cleared scene closes it
-        SceneManager.LoadScene("Cleared"); Host.Frames(2);
-        Assert.Null(Host.Find("ARManager", true));
-        Assert.Equal("1-3", Host.Find("StageIndex").GetComponent<UnityEngine.UI.Text>().text);
-        Assert.Equal("2/240", Host.Find("ClearedCount").GetComponent<UnityEngine.UI.Text>().text);
-    }
-
-    [Fact]
-    public void NextInTheClearedSceneLoadsTheNextStage()
-    {
-        StoreTests.Buy("slds_unlock_all");
-        Host.Seconds(1);
-        LevelLockChecker.PreSceneName = "5";
-        SceneManager.LoadScene("Cleared"); Host.Frames(2);
-        Host.Run("press NextButton"); Host.Seconds(1.5f);
-        Assert.Equal("6", Host.ActiveScene);
     }
 }

@@ -1,4 +1,4 @@
-// Sharing through the device's share sheet, and the replay on the Cleared scene (issue 11).
+// Sharing through the device's share sheet, the screenshot panel after a clear, and the replay on Cleared_Editor.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -60,52 +60,47 @@ public class SharingTests
         Assert.True(Host.Find("SkinAlert").activeSelf);
     }
 
-    /// <summary>Stage 1 cleared (recorded from its arrival), then the Cleared scene.</summary>
-    static void Cleared()
+    [Fact]
+    public void ClearedStageScreenshotSlidesInOverTheNextStageAndSharesTheStageNameButNotWhileThePanelCloses()
     {
         Home();
         Host.Run("press Stages/1"); Host.Run("wait 3s");
-        Assert.True(Everyplay.IsRecording());
-        Host.Run("contact Ball_A Goal"); Host.Run("wait 4s");
-        SceneManager.LoadScene("Cleared"); Host.Frames(2);
-    }
-
-    [Fact]
-    public void ClearedScreenshotSharesTheStageNameButNotWhileThePanelCloses()
-    {
-        Cleared();
-        CanvasScreenShot.Instance.Close();
+        Host.Run("contact Ball_A Goal"); Host.Run("wait 1");
+        Assert.True(File.Exists(Image)); Assert.Equal("1", Host.ActiveScene);
+        Host.Run("wait 2s");
+        Assert.Equal("2", Host.ActiveScene);
+        Assert.False(Host.Find("ButtonClose", true).activeSelf);
+        Host.Run("wait 2s");
+        Assert.NotNull(Host.Find("ScShoImage").GetComponent<UnityEngine.UI.Image>().sprite);
+        Host.Run("press ButtonClose");
         Host.Run("press ScShoBack");
         Assert.Empty(Shares.Shares);
         Host.Run("wait 1s");
         Host.Run("press ScShoBack");
-        Assert.StartsWith("Stage1 #", Shares.Shares.Single().text);
+        var shared = Shares.Shares.Single();
+        Assert.StartsWith("Stage1 #", shared.text);
+        Assert.Equal(Image, shared.imagePath);
     }
 
     [Fact]
-    public void ScreenCaptureBecomesACuttableSpriteAndOpensCleared()
+    public void ClearedUserStageSharesItsIdWithTheClearsImageAndPlaysTheReplay()
     {
-        HintTests.Stage(1);
-        // goScreenCapture is internal to the game and no game code calls it yet: reached by name.
-        var capture = typeof(RodScript).Assembly.GetType("goScreenCapture").GetMethod("LoadScreenshot");
-        SpriteSlicer2DDemoManager.Instance.StartCoroutine((System.Collections.IEnumerator)capture.Invoke(null, null)); Host.Frames(2);
-        Assert.Equal("Cleared", Host.ActiveScene);
+        UserStageTests.Open();
+        string id = UserStageTests.Stage("Ann", true);
+        foreach (var c in new[] { "press NewStages", "press Slot1", "wait 2s", "press ActivatePanel", "contact Ball_B Goal(Clone)", "wait 4s" }) Host.Run(c);
+        Assert.Equal("Cleared_Editor", Host.ActiveScene);
         Assert.True(File.Exists(Image));
-        var shot = Host.Find("ScreenImage");
-        Assert.NotNull(shot.GetComponent<SpriteRenderer>().sprite);
-        Assert.NotNull(shot.GetComponent<BoxCollider2D>()); Assert.NotNull(shot.GetComponent<RodScript>());
-    }
-
-    [Fact]
-    public void ReplayOnClearedPlaysTheLastRecordingWithTheStageName()
-    {
-        Cleared();
+        int shot = Line("[device] screenshot");
+        Host.Run("press Share"); Host.Run("wait 1");
+        Assert.Equal(shot, Line("[device] screenshot"));
+        Assert.StartsWith("STAGE ID : " + id + "\n #", Shares.Shares.Single().text);
+        Assert.Equal(Image, Shares.Shares.Single().imagePath);
         Host.Run("press ReplayButton");
-        Assert.Equal("stagename=1", Everyplay.Played.Single());
+        Assert.Equal("stagename=", Everyplay.Played.Single());
     }
 
     [Fact]
-    public void EditedStageShareNamesTheStageIdOnlyWhenReleased()
+    public void UnreleasedEditedStageShareNamesNoStageId()
     {
         Game.New();
         SceneManager.LoadScene("UserStage"); Host.Frames(5);
@@ -114,8 +109,5 @@ public class SharingTests
         SceneManager.LoadScene("Cleared_Editor"); Host.Frames(2);
         Host.Run("press Share"); Host.Run("wait 1");
         Assert.StartsWith("#", Shares.Shares.Last().text);
-        usm.CurrentIsReleased = true;
-        Host.Run("press Share"); Host.Run("wait 1");
-        Assert.StartsWith("STAGE ID : abc123\n #", Shares.Shares.Last().text);
     }
 }

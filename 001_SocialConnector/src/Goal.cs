@@ -1,9 +1,11 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The stage's goal. The first ball that reaches it clears the stage: it records the clear and
-/// shows the clear ball, which carries the player on to the next stage.
+/// shows the clear ball, which carries the player on to the next stage. The clear's screenshot is
+/// what the screenshot panel shows and the cleared stage's share sends.
 /// </summary>
 public class Goal : MonoBehaviour
 {
@@ -31,6 +33,22 @@ public class Goal : MonoBehaviour
                 PlayerPrefs.SetInt("status" + sceneName, (int)Message.StatusSave.MissionStatus.Cleared);
             }
             colorfulBall.SetActive(true);
+            StartCoroutine(capture(SpriteSlicer2DDemoManager.Instance.inEditor));
         }
+    }
+
+    /// <summary>
+    /// Writes image.png at the end of the clear's frame. Outside the editor the screen also goes to
+    /// the screenshot panel, which slides it in over the next stage; Cleared_Editor has its own Share.
+    /// </summary>
+    private IEnumerator capture(bool inEditor)
+    {
+        yield return new WaitForEndOfFrame();
+        ScreenCapture.CaptureScreenshot("image.png");
+        if (inEditor) yield break;
+        Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+        texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        texture.Apply();
+        CanvasScreenShot.Instance.ChangeScSho(Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0.5f, 0.5f)));
     }
 }

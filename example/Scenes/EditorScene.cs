@@ -144,7 +144,7 @@ public static class EditorScene
         return g;
     });
 
-    /// <summary>Cleared_Editor: the clear is counted on arrival; publish, share, replay or leave.</summary>
+    /// <summary>Cleared_Editor: the clear is counted on arrival; publish, share, replay, watch the recording or leave.</summary>
     public static void BuildCleared()
     {
         B.Camera();
@@ -157,6 +157,8 @@ public static class EditorScene
         var social = B.Add<SocialConnector.SocialC>(share.gameObject);
         share.onClick.AddListener(() => social._shareForEdit(true));
         B.Button("Replay", c, cem.Replay);
+        var replay = B.Button("ReplayButton", c);
+        replay.onClick.AddListener(B.Add<EveryPlayShare>(replay.gameObject).Share);
         B.Button("BackToList", c, cem.BackToUserStage);
     }
 }
