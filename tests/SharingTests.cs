@@ -93,8 +93,9 @@ public class SharingTests
         int shot = Line("[device] screenshot");
         Host.Run("press Share"); Host.Run("wait 1");
         Assert.Equal(shot, Line("[device] screenshot"));
-        Assert.StartsWith("STAGE ID : " + id + "\n #", Shares.Shares.Single().text);
-        Assert.Equal(Image, Shares.Shares.Single().imagePath);
+        var shared = Shares.Shares.Single();
+        Assert.StartsWith("STAGE ID : " + id + "\n #", shared.text);
+        Assert.Equal(Image, shared.imagePath);
         Host.Run("press ReplayButton");
         Assert.Equal("stagename=", Everyplay.Played.Single());
     }

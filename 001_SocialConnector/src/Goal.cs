@@ -46,9 +46,10 @@ public class Goal : MonoBehaviour
         yield return new WaitForEndOfFrame();
         ScreenCapture.CaptureScreenshot("image.png");
         if (inEditor) yield break;
+        Rect screen = new Rect(0, 0, Screen.width, Screen.height);
         Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-        texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        texture.ReadPixels(screen, 0, 0);
         texture.Apply();
-        CanvasScreenShot.Instance.ChangeScSho(Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0.5f, 0.5f)));
+        CanvasScreenShot.Instance.ChangeScSho(Sprite.Create(texture, screen, new Vector2(0.5f, 0.5f)));
     }
 }
