@@ -127,6 +127,7 @@ public class ComponentTests
         Make<SceneChanger>().LoadSceneWithTransition("Cleared"); FadeManager.Instance.LoadLevel("Title");
         Assert.True(SEManager.Instance.Click.isPlaying);
         Host.Seconds(0.4f); Assert.Equal("", Host.ActiveScene);
+        Assert.True(GUI.color.a > 0.5f); Assert.Equal(Color.black, new Color(GUI.color.r, GUI.color.g, GUI.color.b)); // the fade overlay is black
         Host.Seconds(0.8f); Assert.Equal("Cleared", Host.ActiveScene); Assert.False(FadeManager.Instance.isFading);
     }
 

@@ -18,11 +18,11 @@ public class EditorTests
         return found;
     }
 
-    /// <summary>In a new stage: a rod dragged to (5, 3), turned a quarter and grown a fifth by two fingers, with weight 3 at the back, Ball_B, 3 cuts, titled, saved new.</summary>
+    /// <summary>In a new stage: a rod dragged to (5, 3), turned a quarter and grown a fifth by two fingers (a slight second twist keeps both), with weight 3 at the back, Ball_B, 3 cuts, titled, saved new.</summary>
     static void BuildAndSave()
     {
         Open();
-        Run("press Slot1", "wait 2s", "press CatButton_Rods", "press Add_Rod", "swipe 0 0 5 3", "pinch 5 3 15 3 5 17", "slide WeightSlider 3", "press LayerBack",
+        Run("press Slot1", "wait 2s", "press CatButton_Rods", "press Add_Rod", "swipe 0 0 5 3", "pinch 5 3 15 3 5 17", "pinch 5 3 5 17 5.1 17", "slide WeightSlider 3", "press LayerBack",
             "press CatButton_Balls", "press Add_Ball_B", "press Remain3", "type TitleInput Bridge", "back", "press SaveNew", "wait 2s");
     }
 
@@ -47,6 +47,14 @@ public class EditorTests
         Assert.Equal(3, r.GetComponent<ObjInfo>().Weight);
         Assert.NotNull(Part("Ball_B"));
         Assert.Equal("3", Host.Find("RemainText").GetComponent<UnityEngine.UI.Text>().text);
+    }
+
+    [Fact]
+    public void PinchingFarInShrinksAPartToAFifthAtMost()
+    {
+        Open();
+        Run("press Slot1", "wait 2s", "press CatButton_Rods", "press Add_Rod", "swipe 0 0 5 3", "pinch 5 3 20 3 6 3");
+        Assert.Equal(0.2f, Part("Rod(Clone)").transform.localScale.x, 3);
     }
 
     [Fact]

@@ -41,7 +41,7 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>
         //4,3:テクスチャのフォーマット指定
         blackTexture = new Texture2D(1, 1, TextureFormat.RGB24, false);
         blackTexture.ReadPixels(new Rect(0, 0, 1, 1), 0, 0, false);
-        // The pixel is white; GUI.color alpha sets the fade.
+        // The pixel is white; GUI.color tints it black and its alpha sets the fade.
         blackTexture.SetPixel(0, 0, Color.white);
         blackTexture.Apply();
     }
@@ -52,7 +52,7 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>
         // The overlay is drawn only during a fade.
         if (!isFading) return;
 
-        GUI.color = new Color(1, 1, 1, fadeAlpha);
+        GUI.color = new Color(0, 0, 0, fadeAlpha);
         GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), blackTexture);
     }
 

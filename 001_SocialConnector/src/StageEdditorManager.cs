@@ -295,9 +295,9 @@ public class StageEdditorManager : MonoBehaviour {
 					//ビギン時からどれだけ回転させたか求める
 					float rotDir = originalRotationZ + (dir - originalDir);
 
-					// Snaps rotation to 30-degree steps by truncation, so -45 becomes -30 and 45
-					// becomes 30; the -0.07 offset is applied after snapping.
-					int maxLeverRotationIndex = (int)(rotDir / 30);
+					// Snaps rotation to the nearest 30-degree step, so 40 becomes 30 and 359.93 (a
+					// stored 0) stays 360; the -0.07 offset is applied after snapping.
+					int maxLeverRotationIndex = Mathf.RoundToInt(rotDir / 30);
 					selectedObj.transform.rotation = Quaternion.Euler(0, 0, maxLeverRotationIndex * 30 + -0.07f);
 
 					//ビギン時からどれだけ指と指を遠くしたか求める
@@ -310,13 +310,13 @@ public class StageEdditorManager : MonoBehaviour {
 								// Snaps scale to fifths of the size at the second finger's
 								// touch-down, truncating toward zero: fingers 100 px further apart
 								// gives (1 + 0.3) * 5 = 6.5, so 6, so 6/5 of the original; 100 px
-								// closer gives 3.5, so 3, so 3/5.
+								// closer gives 3.5, so 3, so 3/5, and never less than 1/5.
 								int amount = (int)((1 + disGapToOriginal * scaleUpRatio) * 5);
 								selectedObj.transform.localScale = originalScale * amount / 5;
 							}
 						} else {
 							if(canChangeScaleSmall(selectedObj)) {
-								int amount = (int)((1 + disGapToOriginal * scaleUpRatio) * 5);
+								int amount = Mathf.Max(1, (int)((1 + disGapToOriginal * scaleUpRatio) * 5));
 								selectedObj.transform.localScale = originalScale * amount / 5;
 							}
 						}
