@@ -161,6 +161,7 @@ public static class Host
             case "answer": DialogManager.Answer(w[1] == "yes"); Frames(1); break;
             case "clock": UnbiasedTime.Offset += TimeSpan.FromHours(double.Parse(w[1], CultureInfo.InvariantCulture)); break;
             case "nofill": if (w[1] == "mopub") MoPub.NothingReady = w.Length < 3 || w[2] != "off"; else AppLovin.NothingReady = w.Length < 3 || w[2] != "off"; break;
+            case "offline": NCMB.NCMBStore.Offline = w.Length < 2 || w[1] != "off"; break;
             case "scene": Say("scene " + ActiveScene); break;
             case "prefs": foreach (var p in PlayerPrefs.Dump().Where(p => w.Length < 2 || p.StartsWith(w[1] + "="))) Say(p); break;
             case "text":

@@ -71,6 +71,26 @@ public class UserStageTests
         Assert.Contains("ログインに成功！", Host.Log);
     }
 
+    [Fact]
+    public void AFailedSignUpKeepsNoIdSoTheNextLaunchSignsUp()
+    {
+        Game.New();
+        NCMBStore.Offline = true;
+        SceneManager.LoadScene("UserStage");
+        Host.Seconds(2);
+        Assert.False(PlayerPrefs.HasKey("user_ID"));
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("[Exception]"));
+        Assert.False(Host.Find("LoadingPanel", true).activeSelf);
+
+        PlayerPrefs.Save();
+        Host.Setup(Application.persistentDataPath);
+        Host.Start();
+        SceneManager.LoadScene("UserStage");
+        Host.Seconds(2);
+        Assert.Equal(PlayerPrefs.GetString("user_ID"), NCMBUser.CurrentUser.UserName);
+        Assert.True(Host.Find("Slot1/NoData/Plus").activeInHierarchy);
+    }
+
     /// <summary>Ann's two released stages (one 8 days old, 40% cleared), Bob's released and unreleased ones,
     /// and mine; Ann's newer one is my favourite. Returns a2, a1, b1, mine.</summary>
     static string[] Seed()

@@ -49,10 +49,8 @@ public class StageDataSaveSystem : MonoBehaviour
         }
         string userID = StringUtils.GeneratePassword(8);
         string password = StringUtils.GeneratePassword(8);
-        // Credentials are stored before the request, so a failed sign-up still leaves an ID. The
-        // next SignUp call then goes to Login with it.
-        PlayerPrefs.SetString("user_ID", userID);
-        PlayerPrefs.SetString("user_PASS", password);
+        // Credentials are stored only once the sign-up succeeds, so after a failed one the next
+        // SignUp call signs up again.
         print("user_ID : " + userID + "でサインアップする" );
 
         NCMBUser user = new NCMBUser();
@@ -74,6 +72,8 @@ public class StageDataSaveSystem : MonoBehaviour
                 Debug.Log("新規登録に失敗: " + e.ErrorMessage);
             } else {
                 //サインアップに成功したときの処理
+                PlayerPrefs.SetString("user_ID", userID);
+                PlayerPrefs.SetString("user_PASS", password);
                 loadingPanel(false);
                 Debug.Log("新規登録に成功");
             }
@@ -167,6 +167,8 @@ public class StageDataSaveSystem : MonoBehaviour
 
     public static void LoadMyStageList()
     {
+        // With no one logged in (a failed sign-up or login) it logs in as a failed fetch does.
+        if (NCMBUser.CurrentUser == null) { Login(); return; }
         loadingPanel(true);
         NCMBUser.CurrentUser.FetchAsync ((NCMBException e)=> {
             if (e != null) {
