@@ -71,6 +71,8 @@ public class SkinTests
         // The first play's start stays through a reload with no pause in between.
         foreach (var c in new[] { "press Retry", "wait 3s", "press Skin", "wait 1s", "drag BallScroll 0 600" }) Host.Run(c);
         Assert.Equal("1:30:00", Text("UnlockText"));
+        Host.Run("clock 25"); Host.Seconds(1.5f);
+        Assert.Equal("26:30:00", Text("PlayTime")); // the play time counts whole days in hours
     }
 
     [Fact]

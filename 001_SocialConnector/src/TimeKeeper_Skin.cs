@@ -37,8 +37,8 @@ public class TimeKeeper_Skin : MonoBehaviour {
         var diff = UnbiasedTime.Instance.Now() - time_gameStart;
 
         string text = string.Empty;
-        // diff.Hours wraps every 24 hours, so 26h05m shows "2:05:00".
-        text = string.Format("{0}:{1:D2}:{2:D2}", diff.Hours, diff.Minutes, diff.Seconds);
+        // TotalHours does not wrap: 26h05m shows "26:05:00".
+        text = string.Format("{0}:{1:D2}:{2:D2}", (int)diff.TotalHours, diff.Minutes, diff.Seconds);
 
         if (timeLeft_Main)
         {
