@@ -67,6 +67,18 @@ public class AdsTests
     }
 
     [Fact]
+    public void AnAppLovinInterstitialThatFailedToLoadIsLoadedAgainOnTheNextMiss()
+    {
+        Game.New();
+        Host.Run("nofill mopub"); Host.Run("nofill applovin"); Host.Seconds(1);
+        Host.Run("nofill applovin off");
+        AllAdManager.Instance.ShowInterstitial_Must(); Host.Seconds(1);
+        Assert.Equal(0, Logged("[device] AppLovin interstitial shown"));
+        AllAdManager.Instance.ShowInterstitial_Must(); Host.Seconds(1);
+        Assert.Equal(1, Logged("[device] AppLovin interstitial shown"));
+    }
+
+    [Fact]
     public void SeventhRetryShowsAnInterstitialAndRaisesTheRemoveAdsAlert()
     {
         HintTests.Stage(1);

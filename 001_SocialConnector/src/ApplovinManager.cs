@@ -49,6 +49,8 @@ public class ApplovinManager : SingletonMonoBehaviour<ApplovinManager>
         else
         {
             print("applovin インター 準備されてない");
+            // Reloads on a miss, as the rewarded path does, so that a later request can succeed.
+            AppLovin.PreloadInterstitial();
             UnityAnalyticsSender.SendAnalytics("inter", "noAd2");
         }
     }
