@@ -110,6 +110,8 @@ public class UserStageTests
     public void MyListWithPlusAndMyFavourites()
     {
         var s = Seed();
+        UserStageManager.Instance.ReloadMyStage(); // my stage was saved after the list came in
+        Assert.Equal(new[] { s[3] }, Shown());
         Assert.Equal(new[] { s[3] }, Press("NewStages", "MyStages"));
         Assert.True(Host.Find("Slot2/NoData/Plus").activeInHierarchy);
         Assert.Equal(new[] { s[1] }, Press("Favorites"));

@@ -567,7 +567,9 @@ public class UserStageManager : SingletonMonoBehaviourWithDestroy<UserStageManag
 
 
 	public void ReloadMyStage(){
-		GetMyStageList();
+		// GetMyStageList returns early while HOME is selected, so a reload there loads directly.
+		if(CurrentStageType == StageType.HOME) StageDataSaveSystem.LoadMyStageList();
+		else GetMyStageList();
 	}
 
 
