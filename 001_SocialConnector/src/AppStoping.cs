@@ -172,6 +172,7 @@ public class AppStoping : MonoBehaviour {
         string mes = string.Empty;
         switch (Application.systemLanguage)
         {
+            default:
             case SystemLanguage.English:
                 mes = "New stage unlocked!";
                 break;

@@ -155,7 +155,7 @@ public class StageDataSaveSystem : MonoBehaviour
             else
             {
                 NCMBUser.CurrentUser["shareName"] = newName;
-                NCMBUser.CurrentUser.SaveAsync();
+                NCMBUser.CurrentUser.SaveAsync((NCMBException saveError) => { if (saveError != null) ErrorPanel(); });
             }
         });
     }
@@ -667,11 +667,11 @@ public class StageDataSaveSystem : MonoBehaviour
             {
                 NCMBUser.CurrentUser.FetchAsync ((NCMBException e) => {
                     if (e != null) {
-                        print ("error");
+                        ErrorPanel();
                     } else {
                         // AddUniqueToList keeps the same stage from appearing twice in the list.
                         NCMBUser.CurrentUser.AddUniqueToList("FavoriteStageIDList", currentObjctId);
-                        NCMBUser.CurrentUser.SaveAsync();
+                        NCMBUser.CurrentUser.SaveAsync((NCMBException saveError) => { if (saveError != null) ErrorPanel(); });
                     }
                 });
                 
@@ -692,10 +692,10 @@ public class StageDataSaveSystem : MonoBehaviour
             {
                 NCMBUser.CurrentUser.FetchAsync ((NCMBException e) => {
                     if (e != null) {
-                        print ("error");
+                        ErrorPanel();
                     } else {
                         NCMBUser.CurrentUser.RemoveRangeFromList("FavoriteStageIDList", currentObjctId);
-                        NCMBUser.CurrentUser.SaveAsync();
+                        NCMBUser.CurrentUser.SaveAsync((NCMBException saveError) => { if (saveError != null) ErrorPanel(); });
                     }
                 });
             }

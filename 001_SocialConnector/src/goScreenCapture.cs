@@ -79,7 +79,7 @@ class goScreenCapture : MonoBehaviour
 
         Vector2 from= tra.position;
 
-        tra.DOMove(velocity2, 0.04f).OnComplete(()=>
+        tra.DOMove(from + velocity2, 0.04f).OnComplete(()=>
         {
             tra.DOMove(from, 0.14f).OnComplete(endZoom);
         });
