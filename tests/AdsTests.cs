@@ -1,5 +1,5 @@
 // Ads through AllAdManager and MoPubAdManager: banner, interstitial on the retry cadence, rewarded
-// hint, the AppLovin fallback, removed ads and the one-at-a-time gate (issue 8).
+// hint, the AppLovin fallback, removed ads and the one-at-a-time gate.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Analytics;

@@ -1,4 +1,4 @@
-// The small components and helpers (issue 15), each built as a scene would carry it and run by the host.
+// The small components and helpers, each built as a scene would carry it and run by the host.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

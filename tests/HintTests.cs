@@ -1,4 +1,4 @@
-// Hints in a stage: spending, the hint menu, the retry-count offers and the comeback gift (issue 7).
+// Hints in a stage: spending, the hint menu, the retry-count offers and the comeback gift.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// The start scene's way Home, Home's stage grid, the one-stage unlock offer and the upside-down world (issue 3).
+// The start scene's way Home, Home's stage grid, the one-stage unlock offer and the upside-down world.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Settings, sound, languages, device services, the back key at Home and the debug panel (issue 12).
+// Settings, sound, languages, device services, the back key at Home and the debug panel.
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The ball skin menu in a stage: buttons from the atlas, selection, unlock conditions (issue 10).
+// The ball skin menu in a stage: buttons from the atlas, selection, unlock conditions.
 using System;
 using System.Linq;
 using UnityEngine;

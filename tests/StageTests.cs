@@ -1,4 +1,4 @@
-// Playing a stage: cutting rods against the cut limit, the bottom edge, retry, Home and the back key (issue 5).
+// Playing a stage: cutting rods against the cut limit, the bottom edge, retry, Home and the back key.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// The first-launch scene: the first cut leads Home with the music on; the sound effects (issue 3).
+// The first-launch scene: the first cut leads Home with the music on; the sound effects.
 using UnityEngine;
 using Xunit;
 

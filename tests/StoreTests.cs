@@ -1,5 +1,5 @@
 // The store in a stage: prices, unpaid buying, the store gating interstitials, and each product's
-// effect once a test marks it paid (issue 9).
+// effect once a test marks it paid.
 using System.Linq;
 using System.Reflection;
 using CompleteProject;

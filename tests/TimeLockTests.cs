@@ -1,5 +1,5 @@
 // Time-locked new stages at Home: the countdown, the unlock buttons, the rows of new stages and the
-// world panels (issue 4).
+// world panels.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
