@@ -79,8 +79,8 @@ public class ButtonScript : MonoBehaviour
             || preSceneName == "119"
         ){
 
-            var first= PlayerPrefs.GetInt("showedPleaseReview"+preSceneName, 0);
-            if(first == 0){
+            var showed= PlayerPrefs.GetInt("showedPleaseReview"+preSceneName, 0);
+            if(showed == 0){
                 // The flag is saved before asking, so a failed or dismissed request is never
                 // repeated.
                 PlayerPrefs.SetInt("showedPleaseReview"+preSceneName, 1);
@@ -178,7 +178,7 @@ public class ButtonScript : MonoBehaviour
 
     }
 
-    public void ResettWithRotate(GameObject obj)
+    public void ResettWithRotate(GameObject restartButton)
     {
         // Restores time in case it was paused.
         Time.timeScale = 1;
@@ -188,7 +188,7 @@ public class ButtonScript : MonoBehaviour
         isFirst = false;
         // 2000 degrees in 2 seconds; FastBeyond360 spins the full amount rather than the shortest
         // path.
-        obj.transform.GetChild(0).DORotate(new Vector3(0, 0, 2000.0f), 2.0f, RotateMode.FastBeyond360);
+        restartButton.transform.GetChild(0).DORotate(new Vector3(0, 0, 2000.0f), 2.0f, RotateMode.FastBeyond360);
         StartCoroutine(WaitAndReset());
     }
 

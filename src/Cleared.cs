@@ -19,10 +19,10 @@ public class Cleared : MonoBehaviour
     {
         // Time may still be stopped from the level, so it is restored on arrival.
         Time.timeScale = 1.0f;
-        cutImage();
+        playClearedBgm();
     }
 
-    private void cutImage()
+    private void playClearedBgm()
     {
         MainSoundScript.Instance.Play(3);
     }

@@ -199,7 +199,7 @@ public class TitleSetting : SingletonMonoBehaviour<TitleSetting>
 		// One panel per six stages, rounded up: 12 unlocked gives 2, 13 gives 3. With 0 unlocked,
 		// C# truncates -1/6 to 0, giving 1 panel.
 		int countOfSetStages =
-			(int) ((preUnlockedLevelsCount - 1) / 6) + 1;
+			((preUnlockedLevelsCount - 1) / 6) + 1;
 
 		for (int j = 0;
 		     j < countOfSetStages;

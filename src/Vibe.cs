@@ -8,8 +8,7 @@ public class Vibe : MonoBehaviour
     private void Start()
     {
         // 1 means vibration off; any other value keeps the default on state, with the mark shown.
-        int a = PlayerPrefs.GetInt("isNoVibe", 0);
-        if (a == 1)
+        if (PlayerPrefs.GetInt("isNoVibe", 0) == 1)
         {
             dontVibe();
         }
@@ -18,8 +17,7 @@ public class Vibe : MonoBehaviour
     public void VibeButton()
     {
         // Only 0 counts as on here, so any value other than 0 or 1 is switched back on.
-        int a = PlayerPrefs.GetInt("isNoVibe", 0);
-        if (a == 0)
+        if (PlayerPrefs.GetInt("isNoVibe", 0) == 0)
         {
             dontVibe();
         }

@@ -131,8 +131,7 @@ namespace SocialConnector
 
         public IEnumerator ShareForTitle()
         {
-            Texture2D tex2d = toplast;
-            byte[] tex2dBytes = tex2d.EncodeToPNG();
+            byte[] tex2dBytes = toplast.EncodeToPNG();
             // Overwrites any earlier screenshot at the shared path with the title picture.
             File.WriteAllBytes(imagePath, tex2dBytes);
             yield return new WaitForEndOfFrame();
