@@ -129,19 +129,19 @@ public static class LevelLockChecker {
    public static bool IsLastStage(string stageName){
 
 
-    int w = LevelFromName(stageName);//現在のステージ名 
+    int level = LevelFromName(stageName);//現在のステージ名 
 
-    return w == LastLevel;
+    return level == LastLevel;
    }
 
    public static string NextSceneName() {
     
-       var l = LevelFromName(PreSceneName);//現在のステージ名
+       var level = LevelFromName(PreSceneName);//現在のステージ名
  
        // Example: "5" gives "6", and "120" gives "Home". A name that is not a number parses as 0,
        // so it gives "1".
-       if((0 <= l) && (l < LastLevel)){
-           return (l + 1) + "";
+       if((0 <= level) && (level < LastLevel)){
+           return (level + 1) + "";
        }
        return "Home";
    }
@@ -149,9 +149,7 @@ public static class LevelLockChecker {
 public static bool ExistsNextLevel() {
 
     
-       var l = NextSceneName();
-
-        if(l != "Home"){
+        if(NextSceneName() != "Home"){
             return true;
         }else{
             return false;
@@ -160,11 +158,10 @@ public static bool ExistsNextLevel() {
    }
 
  
-   public static int LevelFromName(string n){
+   public static int LevelFromName(string stageName){
     
        try{
-           int i = int.Parse(n);
-           return i;
+           return int.Parse(stageName);
        }
        catch(System.FormatException e){
            Debug.Log("数値変換エラー" + e);

@@ -65,17 +65,17 @@ public partial class SkinChangerManager : SingletonMonoBehaviourWithDestroy<Skin
 
         while (true)
         {
-            Sprite sp = GetSprite_Ball(i);
+            Sprite sprite = GetSprite_Ball(i);
 
-            if (sp == null)
+            if (sprite == null)
             {
                 break;
             }
 
             // Clones go under the template's parent, so the template itself stays at sibling index
             // 0.
-            GameObject obj = Instantiate(ballButton_original, ballButton_original.transform.parent);
-            obj.GetComponent<Image>().sprite = sp;
+            GameObject ballButton = Instantiate(ballButton_original, ballButton_original.transform.parent);
+            ballButton.GetComponent<Image>().sprite = sprite;
 
             i++;
         }
@@ -193,9 +193,7 @@ public partial class SkinChangerManager : SingletonMonoBehaviourWithDestroy<Skin
     public Sprite GetSprite_Ball(int index)
     {
         string key = "ball_" + index;
-        Sprite sp = Atlas_Ball.GetSprite(key);
-
-        return sp;
+        return Atlas_Ball.GetSprite(key);
     }
 
     private Vector2 GetContentPosition()
@@ -203,8 +201,8 @@ public partial class SkinChangerManager : SingletonMonoBehaviourWithDestroy<Skin
         return psr_ball.content.anchoredPosition;
     }
 
-    private void SetContentPosition(Vector2 y)
+    private void SetContentPosition(Vector2 position)
     {
-        psr_ball.content.anchoredPosition = y;
+        psr_ball.content.anchoredPosition = position;
     }
 }

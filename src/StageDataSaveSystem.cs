@@ -225,9 +225,7 @@ public class StageDataSaveSystem : MonoBehaviour
         Debug.Log("loadStageList_Favo");
         NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>("StageClass");
 
-        List<string> f_List = FavoIDList;
-
-        query.WhereContainedIn ("objectId", f_List);
+        query.WhereContainedIn ("objectId", FavoIDList);
 
         query.Limit = 80;
         query.OrderByDescending("createDate");
@@ -437,14 +435,14 @@ public class StageDataSaveSystem : MonoBehaviour
             bool isReleased = Convert.ToBoolean(NCMBObjectList[i]["isReleased"]);
             ArrayList StageInfoList = (ArrayList)NCMBObjectList[i]["StageInfoList"];
             //　カット可能数
-            int poCut = 10;
+            int possibleCut = 10;
             // Stages saved without possibleCut are shown with 10 cuts.
             if (NCMBObjectList[i].ContainsKey("possibleCut"))
             {
-                poCut = Convert.ToInt32(NCMBObjectList[i]["possibleCut"]);
+                possibleCut = Convert.ToInt32(NCMBObjectList[i]["possibleCut"]);
             }
 
-            UserStageManager.Instance.AddStageData(objectId, shareName, Title, count_Played, count_Completed, count_Fovorite, isReleased, StageInfoList, poCut);
+            UserStageManager.Instance.AddStageData(objectId, shareName, Title, count_Played, count_Completed, count_Fovorite, isReleased, StageInfoList, possibleCut);
         }
 
         UserStageManager.Instance.ShowStageData();
@@ -462,20 +460,20 @@ public class StageDataSaveSystem : MonoBehaviour
 
         // A new stage starts unreleased with zero counts. It has no day_Uploaded or
         // percent_Completed until it is released or played.
-        NCMBObject obj = new NCMBObject("StageClass");
-        obj.Add("shareName", UserStageManager.Instance.MyShareName);
-        obj.Add("userObjectID", NCMBUser.CurrentUser.ObjectId);
-        obj.Add("title", UserStageManager.Instance.CurrentStageTitle);
-        obj.Add("isReleased", false);
-        obj.Add("count_Fovorite", 0);
-        obj.Add("count_Played", 0);
-        obj.Add("count_Completed", 0);
-        obj.Add("StageInfoList", StageInfoList);
-        obj.Add("possibleCut", UserStageManager.Instance.CurrentPossibleCut);
+        NCMBObject stageObject = new NCMBObject("StageClass");
+        stageObject.Add("shareName", UserStageManager.Instance.MyShareName);
+        stageObject.Add("userObjectID", NCMBUser.CurrentUser.ObjectId);
+        stageObject.Add("title", UserStageManager.Instance.CurrentStageTitle);
+        stageObject.Add("isReleased", false);
+        stageObject.Add("count_Fovorite", 0);
+        stageObject.Add("count_Played", 0);
+        stageObject.Add("count_Completed", 0);
+        stageObject.Add("StageInfoList", StageInfoList);
+        stageObject.Add("possibleCut", UserStageManager.Instance.CurrentPossibleCut);
 
         loadingPanel(true);
 
-        obj.SaveAsync ((NCMBException e)=> {
+        stageObject.SaveAsync ((NCMBException e)=> {
             if (e != null) {
                 //保存に失敗した場合の処理
                 ErrorPanel();
@@ -483,7 +481,7 @@ public class StageDataSaveSystem : MonoBehaviour
             } else {
                 //保存に成功した場合の処理
                 loadingPanel(false);
-                Debug.Log("SaveToNCMB_New Succeed object IDは" + obj.ObjectId);
+                Debug.Log("SaveToNCMB_New Succeed object IDは" + stageObject.ObjectId);
                 UserStageManager.Instance.BackToUserStageScene();
             }
         });
@@ -538,8 +536,8 @@ public class StageDataSaveSystem : MonoBehaviour
     {
         // With ObjectId set, the save updates that record. Only the fields added below are sent,
         // so counts, isReleased and day_Uploaded keep their server values.
-        NCMBObject obj = new NCMBObject("StageClass");
-        obj.ObjectId = objectID;
+        NCMBObject stageObject = new NCMBObject("StageClass");
+        stageObject.ObjectId = objectID;
 
 
         string myShareName = UserStageManager.Instance.MyShareName;
@@ -547,23 +545,22 @@ public class StageDataSaveSystem : MonoBehaviour
 
         // The stage keeps its own copy of the author name. Name search matches this copy, so it
         // only changes when the stage is saved again.
-        obj.Add("shareName", myShareName);
+        stageObject.Add("shareName", myShareName);
         string title = UserStageManager.Instance.CurrentStageTitle;
         Debug.Log("Titleは" + title);
-        obj.Add("title", UserStageManager.Instance.CurrentStageTitle);
-        obj.Add("StageInfoList", StageInfoList);
-        int poCut = UserStageManager.Instance.CurrentPossibleCut;
-        obj.Add("possibleCut", poCut);
+        stageObject.Add("title", UserStageManager.Instance.CurrentStageTitle);
+        stageObject.Add("StageInfoList", StageInfoList);
+        stageObject.Add("possibleCut", UserStageManager.Instance.CurrentPossibleCut);
         loadingPanel(true);
 
-        obj.SaveAsync ((NCMBException e)=> {
+        stageObject.SaveAsync ((NCMBException e)=> {
             if (e != null) {
                 //保存に失敗した場合の処理
                 ErrorPanel();
             } else {
                 //保存に成功した場合の処理
                 loadingPanel(false);
-                Debug.Log("セーブ成功object IDは" + obj.ObjectId);
+                Debug.Log("セーブ成功object IDは" + stageObject.ObjectId);
                 UserStageManager.Instance.BackToUserStageScene();
 
             }
@@ -572,41 +569,41 @@ public class StageDataSaveSystem : MonoBehaviour
 
     public static void ReleaseCurrentStage()
     {
-        NCMBObject obj = new NCMBObject("StageClass");
+        NCMBObject stageObject = new NCMBObject("StageClass");
         string currentObjctId =  UserStageManager.Instance.CurrentStageID;
         // A stage released straight from the editor gets its owner and zero counts here. An
         // existing stage keeps its counts.
         if (currentObjctId.Length == 0)
         {
             print("初めて作ってそのままリリースする場合");
-            obj.Add("userObjectID", NCMBUser.CurrentUser.ObjectId);
-            obj.Add("count_Fovorite", 0);
-            obj.Add("count_Played", 0);
-            obj.Add("count_Completed", 0);
+            stageObject.Add("userObjectID", NCMBUser.CurrentUser.ObjectId);
+            stageObject.Add("count_Fovorite", 0);
+            stageObject.Add("count_Played", 0);
+            stageObject.Add("count_Completed", 0);
         }
         else
         {
-            obj.ObjectId = currentObjctId;
+            stageObject.ObjectId = currentObjctId;
         }
         string myShareName = UserStageManager.Instance.MyShareName;
-        obj.Add("shareName", myShareName);
+        stageObject.Add("shareName", myShareName);
         string title = UserStageManager.Instance.CurrentStageTitle;
 
-        obj.Add("title", title);
-        obj.Add("isReleased", true);
+        stageObject.Add("title", title);
+        stageObject.Add("isReleased", true);
         // The stage data comes from CurrentStageInfoList rather than the editor, and possibleCut
         // is not sent.
-        obj.Add("StageInfoList", UserStageManager.Instance.CurrentStageInfoList);
+        stageObject.Add("StageInfoList", UserStageManager.Instance.CurrentStageInfoList);
 
         Debug.Log("daysTodayFromBase()" + daysTodayFromBase());
 
         // Set on every release, so releasing an existing stage again puts it back into the current
         // day, week and month windows.
-        obj.Add("day_Uploaded", daysTodayFromBase());
+        stageObject.Add("day_Uploaded", daysTodayFromBase());
 
         loadingPanel(true);
 
-        obj.SaveAsync ( (NCMBException e) => 
+        stageObject.SaveAsync ( (NCMBException e) => 
             {
                 if (e != null) {
                     //保存に失敗した場合の処理
@@ -616,7 +613,7 @@ public class StageDataSaveSystem : MonoBehaviour
                     //保存に成功した場合の処理
 
                     loadingPanel(false);
-                    Debug.Log("セーブ成功object IDは" + obj.ObjectId);
+                    Debug.Log("セーブ成功object IDは" + stageObject.ObjectId);
                     UserStageManager.Instance.BackToUserStageScene();
                 }
             }
@@ -634,9 +631,9 @@ public class StageDataSaveSystem : MonoBehaviour
             return;
         }
 
-        NCMBObject obj = new NCMBObject("StageClass");
+        NCMBObject stageObject = new NCMBObject("StageClass");
 
-        obj.ObjectId = currentObjctId;
+        stageObject.ObjectId = currentObjctId;
 
         float count_Played = UserStageManager.Instance.CurrentCount_Played;
         float count_Completed = UserStageManager.Instance.CurrentCount_Completed;
@@ -644,21 +641,21 @@ public class StageDataSaveSystem : MonoBehaviour
         count_Played += 1;
         // Increment is applied on the server, so plays from other players are not lost. The local
         // counts only feed percent_Completed.
-        obj.Increment("count_Played");
+        stageObject.Increment("count_Played");
 
         if (isCompleted == true)
         {
             count_Completed += 1;
-            obj.Increment("count_Completed");
+            stageObject.Increment("count_Completed");
         }
 
         // Rate from the cached counts plus this play, e.g. 3 clears in 9 plays, then a clear here,
         // gives 4/10 = 0.4. The played count is at least 1 here, so there is no division by zero.
-        obj["percent_Completed"] = (double) (count_Completed/count_Played);
+        stageObject["percent_Completed"] = (double) (count_Completed/count_Played);
 
         if (isNewFavo == true)
         {
-            obj.Increment("count_Fovorite", 1);
+            stageObject.Increment("count_Fovorite", 1);
 
             // The local list changes at once. The user record is fetched before the change so the
             // save starts from the server's current list.
@@ -684,7 +681,7 @@ public class StageDataSaveSystem : MonoBehaviour
 
         if (isCancelFavo ==true)
         {
-            obj.Increment("count_Fovorite", -1);
+            stageObject.Increment("count_Fovorite", -1);
 
             UserStageManager.Instance.FavoIDList.Remove(currentObjctId);
 
@@ -709,7 +706,7 @@ public class StageDataSaveSystem : MonoBehaviour
         loadingPanel(true);
 
 
-        obj.SaveAsync ((NCMBException e)=> {
+        stageObject.SaveAsync ((NCMBException e)=> {
             if (e != null) {
                 //保存に失敗した場合の処理
                 ErrorPanel();
