@@ -252,7 +252,7 @@ public class SpriteSlicer2DDemoManager : MonoBehaviour
                 child.localScale = new Vector3(ratio, ratio, 1);
                 continue;
             }
-            var rect = (RectTransform)child.GetComponent<RectTransform>();
+            var rect = child.GetComponent<RectTransform>();
             rect.localPosition += new Vector3(0, -30f, 0);
         }
     }
@@ -440,15 +440,15 @@ line.SetPosition(1, cutStartVec);
         if (IsBallBumped) { return; }
         SEManager.Instance.Cutter.Stop();
         SEManager.Instance.Button.Play();
-        int nextIndex = PlayerPrefs.GetInt("nowIndex");
+        int sceneIndex = PlayerPrefs.GetInt("nowIndex");
         // With nowIndex at 3, going back does nothing.
-        if (nextIndex == 3)
+        if (sceneIndex == 3)
         {
             print("このシーンでは戻れない");
             return;
         }
-        nextIndex -= 1;
-        SceneManager.LoadScene(nextIndex);
+        sceneIndex -= 1;
+        SceneManager.LoadScene(sceneIndex);
     }
 
     public void ResetScene()
