@@ -89,9 +89,9 @@ public class HoleView : MonoBehaviour {
     public void SetHole(Vector2 pos, float radius)
     {
         // Converts pixels to the 0..1 range, so (540,960) on a 1080x1920 screen gives (0.5,0.5).
-        Vector2 pixelPosition = new Vector2((pos.x / Screen.width), (pos.y / Screen.height));
-        material.SetFloat("_HoleX"  , pixelPosition.x);
-        material.SetFloat("_HoleY"  , pixelPosition.y);
+        Vector2 viewportPosition = new Vector2((pos.x / Screen.width), (pos.y / Screen.height));
+        material.SetFloat("_HoleX"  , viewportPosition.x);
+        material.SetFloat("_HoleY"  , viewportPosition.y);
         material.SetFloat("_Radius" , radius);
         material.SetFloat("_ScreenW", Screen.width);
         material.SetFloat("_ScreenH", Screen.height);

@@ -47,7 +47,7 @@ public class MainSoundScript : MonoBehaviour{
 		DontDestroyOnLoad (gameObject);
 	}
  
-	public void Play(int i){
+	public void Play(int index){
 
         // Playing music always resumes normal time speed, even if a screen paused the game.
         Time.timeScale = 1f;
@@ -55,11 +55,11 @@ public class MainSoundScript : MonoBehaviour{
 
         // When the same clip is asked for again, this returns without restarting, so the track
         // keeps going across screens. The index must be inside BGMS.
-        if(AS.clip == BGMS[i]){
+        if(AS.clip == BGMS[index]){
             return;//同じだったら破棄、そっちのほうが重いのでは
         }
         
-        AS.clip = BGMS[i];//设置要播放的背景音乐
+        AS.clip = BGMS[index];//设置要播放的背景音乐
 
         AS.Play ();//播放动作
 	}

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 
 public class ScShoBack : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler {
 
-	private Vector2 v;
+	private Vector2 pointerPosition;
     private bool onMouse;
     private Vector2 firstTouchPosiDif = Vector2.zero;
     
@@ -11,8 +11,8 @@ public class ScShoBack : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     {
         if(onMouse)
         {
-            v = Input.mousePosition;
-            transform.position = v + firstTouchPosiDif;
+            pointerPosition = Input.mousePosition;
+            transform.position = pointerPosition + firstTouchPosiDif;
             // Dragging past x -30 or below y 100 in anchored space closes the screenshot panel.
             if(GetComponent<RectTransform>().anchoredPosition.x > -30 || GetComponent<RectTransform>().anchoredPosition.y < 100)
             {

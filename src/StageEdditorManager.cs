@@ -87,8 +87,7 @@ public class StageEdditorManager : MonoBehaviour {
 			layerChangeButton.SetActive(false);
 			StartStage();
 			idButton.SetActive(true);
-			string stageIDString = SingletonMonoBehaviourWithDestroy<UserStageManager>.Instance.CurrentStageID;
-			idText.text = "ID : " + stageIDString;
+			idText.text = "ID : " + SingletonMonoBehaviourWithDestroy<UserStageManager>.Instance.CurrentStageID;
 			FavoUI.SetActive(true);
 			SingletonMonoBehaviour<FavoriteManager>.Instance.SetFavo();
 			MainSoundScript.Instance.Play(1);
@@ -297,13 +296,11 @@ public class StageEdditorManager : MonoBehaviour {
 
 					// Snaps rotation to the nearest 30-degree step, so 40 becomes 30 and 359.93 (a
 					// stored 0) stays 360; the -0.07 offset is applied after snapping.
-					int maxLeverRotationIndex = Mathf.RoundToInt(rotDir / 30);
-					selectedObj.transform.rotation = Quaternion.Euler(0, 0, maxLeverRotationIndex * 30 + -0.07f);
+					int rotationStep = Mathf.RoundToInt(rotDir / 30);
+					selectedObj.transform.rotation = Quaternion.Euler(0, 0, rotationStep * 30 + -0.07f);
 
 					//ビギン時からどれだけ指と指を遠くしたか求める
-					float distance = nextDisOfFins;
-
-					float disGapToOriginal = distance - originalDisOfFins;// ビギン時から今までの増加値
+					float disGapToOriginal = nextDisOfFins - originalDisOfFins;// ビギン時から今までの増加値
 					if(canChangeScale(selectedObj)) {
 						if(disGapToOriginal > 0) {
 							if(canChangeScaleBig(selectedObj)) {
@@ -370,13 +367,13 @@ public class StageEdditorManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Arguments are passed to Atan2 as (dx, dy) with x and y swapped, so 0 degrees points along
-	/// screen +y; only differences of this value are used, so the reference direction cancels out.
+	/// Angle in degrees of the line from p1 to p2, 0 along screen +x; only differences of this
+	/// value are used, so the reference direction cancels out.
 	/// </summary>
 	float getDirection(Vector2 p1, Vector2 p2) {
-		float dy = p2.x - p1.x;
-		float dx = p2.y - p1.y;
-		float rad = Mathf.Atan2(dx, dy);
+		float dx = p2.x - p1.x;
+		float dy = p2.y - p1.y;
+		float rad = Mathf.Atan2(dy, dx);
 		float degree = rad * Mathf.Rad2Deg;
 		return degree;
 	}
@@ -454,19 +451,19 @@ public class StageEdditorManager : MonoBehaviour {
 		}
 	}
 
-    void activateCutSystem(bool b) {
+    void activateCutSystem(bool active) {
         if(buttons == null) {
             buttons = SpriteSlicer2DDemoManager.Instance.Buttons;
         }
 		if(buttons != null) {
-			buttons.SetActive(b);
+			buttons.SetActive(active);
 		}
 
 		GameObject inputSupporter = SpriteSlicer2DDemoManager.Instance.inputSupporter;
 		// Only turned off here; it is left alone when enabling because it is not ready yet at that
 		// point.
-		if(inputSupporter != null && !b) inputSupporter.SetActive(b);//オンにするときはまだなりたってない
-		DemoManagerObj.SetActive(b);
+		if(inputSupporter != null && !active) inputSupporter.SetActive(active);//オンにするときはまだなりたってない
+		DemoManagerObj.SetActive(active);
     }
 
     public void ActivateStageObjs() {
@@ -597,8 +594,8 @@ public class StageEdditorManager : MonoBehaviour {
 
 	public List<double[]> GetCurrentObjInfoByDoubleArrayList() {
 		List<double[]> currentObjInfoList = new List<double[]>();
-		foreach(Transform Tra in inGameObjectsTra) {
-			foreach(Transform objTra in Tra) {
+		foreach(Transform groupTra in inGameObjectsTra) {
+			foreach(Transform objTra in groupTra) {
 				currentObjInfoList.Add(objTra.GetComponent<ObjInfo>().GetObjInfoByDoubleArray());
 			}
 		}
@@ -606,8 +603,8 @@ public class StageEdditorManager : MonoBehaviour {
 	}
 
 	public void DeleteAllObjs() {
-		foreach (Transform Tra in inGameObjectsTra) {
-			foreach(Transform ObjTra in Tra) {
+		foreach (Transform groupTra in inGameObjectsTra) {
+			foreach(Transform ObjTra in groupTra) {
 				Destroy(ObjTra.gameObject);
 			}
 		}
@@ -702,8 +699,8 @@ public class StageEdditorManager : MonoBehaviour {
 		SEManager.Instance.Click.Play();
 
 		SwitchUnderMenuPosition(true);
-		foreach (GameObject obj in PartsCategory) {
-			obj.SetActive(false);
+		foreach (GameObject category in PartsCategory) {
+			category.SetActive(false);
 		}
 
 		foreach (Image button in PartsCategoryButtons) {
@@ -748,8 +745,8 @@ public class StageEdditorManager : MonoBehaviour {
 
 	public bool IsEnableAddObj() {
 		int objsCount = 0;
-		foreach (Transform Tra in inGameObjectsTra) {
-			foreach(Transform ObjTra in Tra) {
+		foreach (Transform groupTra in inGameObjectsTra) {
+			foreach(Transform ObjTra in groupTra) {
 				objsCount++;
 			}
 		}

@@ -21,10 +21,10 @@ public class iPhoneXSetting : MonoBehaviour {
                 logo.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
             }
 
-            foreach (GameObject obj in SlideObjs)
+            foreach (GameObject slideObj in SlideObjs)
             {
-                var pos = obj.GetComponent<RectTransform>().localPosition;
-                obj.GetComponent<RectTransform>().localPosition = new Vector3(pos.x - 30f ,pos.y ,pos.z);
+                var pos = slideObj.GetComponent<RectTransform>().localPosition;
+                slideObj.GetComponent<RectTransform>().localPosition = new Vector3(pos.x - 30f ,pos.y ,pos.z);
             }
         }
     }
