@@ -305,10 +305,9 @@ public class AllAdManager : SingletonMonoBehaviourWithDestroy<AllAdManager>
                 break;
         }
 
-        string key = "reward_give";
         // The value sent is the enum ordinal (Hint 0, TimeUnlock 1, Skip 2, OneUnlock 3), so
         // reordering RewardType changes the reported data.
-        dict[key] = (int)currentRewardType;
+        dict["reward_give"] = (int)currentRewardType;
         UnityEngine.Analytics.Analytics.CustomEvent("RewardEvent", dict);
 
     }

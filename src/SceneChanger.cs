@@ -4,21 +4,21 @@ using UnityEngine.SceneManagement;
 
 public class SceneChanger : MonoBehaviour {
 
-	public void LoadScene (string n) {
+	public void LoadScene (string sceneName) {
 		// SEManager may be absent. The click sound is then skipped, but the load still runs.
 		if( SEManager.Instance ){
 			SEManager.Instance.Click.Play();			
 		}
-        SceneManager.LoadScene(n);
+        SceneManager.LoadScene(sceneName);
 	}
 
 	/// <summary>
 	/// Loads through TransitionerManager instead of switching scenes directly.
 	/// </summary>
-	public void LoadSceneWithTransition (string n) {
+	public void LoadSceneWithTransition (string sceneName) {
 		if( SEManager.Instance ){
 			SEManager.Instance.Click.Play();			
 		}
-		SingletonMonoBehaviour<TransitionerManager>.Instance.SceneLoad(n);
+		SingletonMonoBehaviour<TransitionerManager>.Instance.SceneLoad(sceneName);
 	}
 }

@@ -34,7 +34,7 @@ public class TextLocalizer : MonoBehaviour {
 	public string ChineseTraditional;
 
 	void Start(){
-	Text text_ = GetComponent<Text>();
+	Text label = GetComponent<Text>();
 	string text = string.Empty;
 
 
@@ -86,7 +86,7 @@ public class TextLocalizer : MonoBehaviour {
 	// An empty field for the detected language also keeps that existing text, so a missing
 	// translation never blanks the label.
 	if(text != string.Empty){
-	text_.text = text;
+	label.text = text;
 	}
 
 	}//start

@@ -267,8 +267,8 @@ public class UserStageManager : SingletonMonoBehaviourWithDestroy<UserStageManag
 
 
 
-	Color colorOfSelected_Search(bool b){
-		if(b){
+	Color colorOfSelected_Search(bool isSelected){
+		if(isSelected){
 			return Color.white;
 		}else{
 			// Unselected search buttons are white at about 20% opacity.
@@ -501,8 +501,7 @@ public class UserStageManager : SingletonMonoBehaviourWithDestroy<UserStageManag
 
 
 	public bool isAlreadyFavo(string id){
-		bool isAlreadyFavo = FavoIDList.Contains(id);
-		return isAlreadyFavo;
+		return FavoIDList.Contains(id);
 	}
 
 
@@ -600,8 +599,8 @@ public class UserStageManager : SingletonMonoBehaviourWithDestroy<UserStageManag
 		errorPanel.SetActive(isError);
 	}
 
-	public void PleaseUpdateActive(bool b){
-		updatePanel.SetActive(b);
+	public void PleaseUpdateActive(bool isActive){
+		updatePanel.SetActive(isActive);
 	}
 
 	public void ErrorOK(){

@@ -11,15 +11,14 @@ public static class Utility
         List<string> stringList = new List<string>();
         for (int i = 0; i < array.Count; i++)
         {
-            string str = Convert.ToString(array[i]);
-            stringList.Add(str);
+            stringList.Add(Convert.ToString(array[i]));
         }
         return stringList;
     }
 
     public static ArrayList DoubleArrayListToArrayList(List<double[]> DoubleArrayList)
     {
-        ArrayList ArrayList = new ArrayList();
+        ArrayList arrayList = new ArrayList();
         for ( int i = 0;  i< DoubleArrayList.Count; i++ )
         {
             ArrayList childArray = new ArrayList();
@@ -27,9 +26,9 @@ public static class Utility
             {
                 childArray.Add(DoubleArrayList[i][n]);
             }
-            ArrayList.Add(childArray);
+            arrayList.Add(childArray);
         }
-        return ArrayList;
+        return arrayList;
     }
 
 
