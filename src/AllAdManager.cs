@@ -42,7 +42,7 @@ public class AllAdManager : SingletonMonoBehaviourWithDestroy<AllAdManager>
         _mopubAdManager = SingletonMonoBehaviourWithDestroy<MoPubAdManager>.Instance;
     }
 
-    private static Facebook.Unity.InitDelegate oc;
+    private static Facebook.Unity.InitDelegate onInitComplete;
 
     Dictionary<string, object> dict = new Dictionary<string, object>();
 

@@ -7,10 +7,6 @@ public class Mute : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		float width = Screen.width;
-		float height = Screen.height;
-		float ratio = height / width;
-
 		// A saved value of 1 reapplies mute. Otherwise sound and icon stay as the scene set them.
 		int isMute = PlayerPrefs.GetInt("isMute", 0);
 		if( isMute == 1 ){

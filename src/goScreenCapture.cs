@@ -64,9 +64,9 @@ class goScreenCapture : MonoBehaviour
         ScreenImage.GetComponent<SpriteRenderer>().sortingLayerName = "Forward";
 
         // Add Box Collider 2D component
-        BoxCollider2D bc = ScreenImage.AddComponent<BoxCollider2D>();
+        ScreenImage.AddComponent<BoxCollider2D>();
 
-        RodScript rs = ScreenImage.AddComponent<RodScript>();
+        ScreenImage.AddComponent<RodScript>();
 
         endZoom();
 	}
